@@ -39,7 +39,7 @@ namespace PathOfKingArthur
                 #endregion
                 // When the player's own music has taken over the media player, the game's queued
                 // track is stopped instead of competing with it.
-                if (MediaPlayer.Queue.Count > 0 && !MediaPlayer.GameHasControl)
+                if (MediaPlayer.Queue.ActiveSong != null && !MediaPlayer.GameHasControl)
                 {
                     MediaPlayer.Stop();
                 }
@@ -725,7 +725,7 @@ namespace PathOfKingArthur
                                 menuState = Menus.NoMenu;
                             }
 
-                            if (MediaPlayer.Queue.Count > 0 && MediaPlayer.GameHasControl)
+                            if (MediaPlayer.Queue.ActiveSong != null && MediaPlayer.GameHasControl)
                             {
                                 // After the story, game music only resumes on a random track if
                                 // the game still controls the media player.

@@ -9,9 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using TiledLib;
-using TiledLib.Objects;
 using System.Xml.Serialization;
-using TimedActions;
 
 namespace PathOfKingArthur
 {

@@ -726,7 +726,7 @@ namespace PathOfKingArthur
                                                         aoeEnemy.modifierMovespeed = .5f;
                                                         aoeEnemy.modifierMovespeedTimer = 1.5f;
                                                     }
-                                                    aoeEnemy.hitPoints -= (float)players[0].damage;
+                                                    aoeEnemy.hitPoints -= (int)players[0].damage;
                                                     aoeEnemy.animatedSprite.CurrentFrameSequenceName = "DAMAGED";
                                                 }
                                             }
@@ -739,7 +739,7 @@ namespace PathOfKingArthur
                                             enemy.modifierMovespeed = .5f;
                                             enemy.modifierMovespeedTimer = 1.5f;
                                         }
-                                        enemy.hitPoints -= (float)players[0].damage;
+                                        enemy.hitPoints -= (int)players[0].damage;
                                         enemy.animatedSprite.CurrentFrameSequenceName = "DAMAGED";
                                     }
                                     // The break makes each shot hit at most once. A shot that hits
@@ -774,7 +774,7 @@ namespace PathOfKingArthur
                             {
                                 if (enemyAttackObject.position.X + enemyAttackObject.center.X > playerArmy.animatedSprite.Position.X && enemyAttackObject.position.X + enemyAttackObject.center.X < playerArmy.animatedSprite.Position.X + playerArmy.animatedSprite.Width && enemyAttackObject.position.Y + enemyAttackObject.center.X > playerArmy.animatedSprite.Position.Y && enemyAttackObject.position.Y + enemyAttackObject.center.X < playerArmy.animatedSprite.Position.Y + playerArmy.animatedSprite.Height)
                                 {
-                                    playerArmy.hitPoints -= (float)enemyAttackObject.Damage;
+                                    playerArmy.hitPoints -= (int)enemyAttackObject.Damage;
                                     
                                     deadEnemyAttackObjects.Add(enemyAttackObject);
                                     playerArmy.animatedSprite.CurrentFrameSequenceName = "DAMAGED";
@@ -1079,7 +1079,7 @@ namespace PathOfKingArthur
                             instance = storyPictures[0].soundEffect.CreateInstance();
                             instance.Volume = volumeLevel;
                             instance.Play();
-                            if (MediaPlayer.Queue.Count > 0 && MediaPlayer.GameHasControl)
+                            if (MediaPlayer.Queue.ActiveSong != null && MediaPlayer.GameHasControl)
                                 MediaPlayer.Stop();
                         }
                         else if (challengeLevel)
