@@ -10,6 +10,7 @@ namespace PathOfKingArthur
             // The using block disposes the game and its graphics resources once Run returns.
             using (Game1 game = new Game1())
             {
+                game.Components.Add(new Stubs.KeyboardGamePad(game));
                 game.Run();
             }
         }
