@@ -21,6 +21,9 @@ namespace Stubs
         static readonly Keys[] ButtonKeys = { Keys.Space, Keys.B, Keys.X, Keys.Y, Keys.Back, Keys.None, Keys.P,
             Keys.None, Keys.R, Keys.Q, Keys.E, Keys.T, Keys.G, Keys.F, Keys.H };
 
+        /// <summary>Where the keys are read from; the tests hold keys through it.</summary>
+        internal static Func<KeyboardState> ReadKeys = Keyboard.GetState;
+
         IntPtr joystick;
 
         public KeyboardGamePad(Game game) : base(game) { }
@@ -34,7 +37,7 @@ namespace Stubs
         public override void Update(GameTime gameTime)
         {
             if (joystick == IntPtr.Zero) return;
-            KeyboardState keys = Keyboard.GetState();
+            KeyboardState keys = ReadKeys();
             for (int button = 0; button < ButtonKeys.Length; button++)
                 SDL_JoystickSetVirtualButton(joystick, button, (byte)(keys.IsKeyDown(ButtonKeys[button]) ? 1 : 0));
             SetAxis(0, keys, Keys.Left, Keys.Right);

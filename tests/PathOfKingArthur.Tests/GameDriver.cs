@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using PathOfKingArthur;
+using Stubs;
+
+namespace PathOfKingArthur.Tests
+{
+    /// <summary>
+    /// Runs Game1 as Program.Main joins it (with the controller stand-in) and plays a script: each
+    /// step runs in the game's own update loop, after the game's own update, and yields the number
+    /// of frames to wait. A failed assertion ends the run and is thrown from Play.
+    /// </summary>
+    public sealed class GameDriver : GameComponent
+    {
+        public readonly Game1 Game1;
+        readonly HashSet<Keys> held = new HashSet<Keys>();
+        IEnumerator<int> steps;
+        int wait, frames;
+        Exception failure;
+        const int MaxFrames = 60 * 120;
+
+        GameDriver(Game1 game) : base(game) { Game1 = game; }
+
+        public static void Play(Func<GameDriver, IEnumerable<int>> script)
+        {
+            using (Game1 game = new Game1())
+            {
+                GameDriver driver = new GameDriver(game);
+                KeyboardGamePad.ReadKeys = () => new KeyboardState(driver.held.ToArray());
+                game.Components.Add(new KeyboardGamePad(game));
+                game.Components.Add(driver);
+                driver.steps = script(driver).GetEnumerator();
+                game.Run();
+                if (driver.failure != null)
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(driver.failure).Throw();
+                if (driver.frames >= MaxFrames) throw new TimeoutException("script did not finish");
+            }
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (++frames >= MaxFrames) { Game.Exit(); return; }
+            if (wait-- > 0) return;
+            try
+            {
+                if (steps.MoveNext()) wait = steps.Current;
+                else Game.Exit();
+            }
+            catch (Exception e)
+            {
+                failure = e;
+                Game.Exit();
+            }
+        }
+
+        /// <summary>Holds a key for a few frames and releases it: yield the result.</summary>
+        public IEnumerable<int> Press(Keys key, int holdFrames = 3)
+        {
+            held.Add(key);
+            yield return holdFrames;
+            held.Remove(key);
+            yield return 3;
+        }
+
+        public void Hold(Keys key) { held.Add(key); }
+        public void Release(Keys key) { held.Remove(key); }
+
+        /// <summary>Waits, frame by frame, until the condition holds.</summary>
+        public IEnumerable<int> Until(Func<bool> condition, int maxFrames = 60 * 20)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                if (i > maxFrames) throw new TimeoutException("condition never held");
+                yield return 0;
+            }
+        }
+
+        public string Menu { get { return Get<object>("menuState").ToString(); } }
+
+        public T Get<T>(string name) { return (T)Field(Game1.GetType(), name).GetValue(Game1); }
+        public void Set(string name, object value) { Field(Game1.GetType(), name).SetValue(Game1, value); }
+        public object Call(string name, params object[] args)
+        {
+            return Game1.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Game1, args);
+        }
+
+        public static T Get<T>(object target, string name) { return (T)Field(target.GetType(), name).GetValue(target); }
+
+        static FieldInfo Field(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null) return field;
+            }
+            throw new MissingFieldException(name);
+        }
+
+        /// <summary>Through the intro; Start claims control and the start menu takes input.</summary>
+        public IEnumerable<int> ToStartMenu()
+        {
+            foreach (int f in Until(() => Get<bool>("hellTest"))) yield return f;
+            foreach (int f in Press(Keys.P)) yield return f;
+            foreach (int f in Until(() => !Get<Menu>("startMenu").ControllerOneCheck)) yield return f;
+            yield return 10;
+        }
+
+        /// <summary>Puts the current menu's cursor on index and presses A.</summary>
+        public IEnumerable<int> Choose(int index)
+        {
+            CurrentMenu().SelectedItem = index;
+            return Press(Keys.Space);
+        }
+
+        Menu CurrentMenu()
+        {
+            switch (Menu)
+            {
+                case "StartMenu": return Get<Menu>("startMenu");
+                case "PauseMenu": return Get<Menu>("pauseMenu");
+                case "GameOverMenu": return Get<Menu>("gameOverMenu");
+                case "StartGameConfirmationMenu": return Get<Menu>("startGameConfirmationMenu");
+                case "OverwriteSavedGameMenu": return Get<Menu>("overwriteSavedGameMenu");
+                case "TravelConfirmationMenu": return Get<Menu>("travelConfirmationMenu");
+                case "ExitGameMenu": return Get<Menu>("exitGameMenu");
+                default: throw new InvalidOperationException("no menu to choose from in " + Menu);
+            }
+        }
+    }
+}
