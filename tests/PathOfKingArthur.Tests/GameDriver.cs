@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using PathOfKingArthur;
 using Stubs;
+using Xunit;
 
 namespace PathOfKingArthur.Tests
 {
@@ -25,10 +28,38 @@ namespace PathOfKingArthur.Tests
 
         GameDriver(Game1 game) : base(game) { Game1 = game; }
 
+        /// <summary>
+        /// MonoGame runs one game per process, so each test's game runs in a child test run of this
+        /// assembly, filtered to that test; the parent reports the child's result.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Play(Func<GameDriver, IEnumerable<int>> script)
+        {
+            MethodBase test = new StackFrame(1).GetMethod();
+            string name = test.DeclaringType.FullName + "." + test.Name;
+            if (Environment.GetEnvironmentVariable("GAMEDRIVER_TEST") == name)
+            {
+                Run(script);
+                return;
+            }
+            ProcessStartInfo child = new ProcessStartInfo("dotnet", "test \"" + typeof(GameDriver).Assembly.Location + "\" --filter \"FullyQualifiedName=" + name + "\"");
+            child.Environment["GAMEDRIVER_TEST"] = name;
+            child.RedirectStandardOutput = true;
+            using (Process process = Process.Start(child))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0 && output.Contains("Passed:     1"), output);
+            }
+        }
+
+        static void Run(Func<GameDriver, IEnumerable<int>> script)
         {
             using (Game1 game = new Game1())
             {
+                // One update per frame, so the pad state SDL reports between frames is seen by
+                // exactly one update (a fixed time step may run several updates on one state).
+                game.IsFixedTimeStep = false;
                 GameDriver driver = new GameDriver(game);
                 KeyboardGamePad.ReadKeys = () => new KeyboardState(driver.held.ToArray());
                 game.Components.Add(new KeyboardGamePad(game));
@@ -61,7 +92,7 @@ namespace PathOfKingArthur.Tests
         public IEnumerable<int> Press(Keys key, int holdFrames = 3)
         {
             held.Add(key);
-            yield return holdFrames;
+            yield return holdFrames - 1;
             held.Remove(key);
             yield return 3;
         }
@@ -109,11 +140,14 @@ namespace PathOfKingArthur.Tests
             yield return 10;
         }
 
-        /// <summary>Puts the current menu's cursor on index and presses A.</summary>
+        /// <summary>
+        /// Puts the current menu's cursor on index and taps A for one frame: a longer press also
+        /// reaches the next screen, whose fresh pad state takes it as a new press.
+        /// </summary>
         public IEnumerable<int> Choose(int index)
         {
             CurrentMenu().SelectedItem = index;
-            return Press(Keys.Space);
+            return Press(Keys.Space, 1);
         }
 
         Menu CurrentMenu()
