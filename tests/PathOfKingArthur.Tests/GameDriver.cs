@@ -140,6 +140,29 @@ namespace PathOfKingArthur.Tests
             yield return 10;
         }
 
+        /// <summary>From the start screen to the first map of a campaign (0 Young Arthur, 1 King Uther).</summary>
+        public IEnumerable<int> NewGame(int item)
+        {
+            foreach (int f in ToStartMenu()) yield return f;
+            foreach (int f in Choose(item)) yield return f;
+            yield return 2;
+            foreach (int f in Choose(0)) yield return f;
+            while (Menu == "StoryMenu")
+                foreach (int f in Press(Keys.Space, 1)) yield return f;
+        }
+
+        public MainCharacter Hero { get { return Get<List<MainCharacter>>("players")[0]; } }
+
+        /// <summary>Loads the campaign cell x, y as a level change does, keeping the hero's money.</summary>
+        public IEnumerable<int> LoadCell(int x, int y)
+        {
+            Set("currentMapX", x);
+            Set("currentMapY", y);
+            Set("savedMoney", Hero.money);
+            Set("loading", true);
+            yield return 2;
+        }
+
         /// <summary>
         /// Puts the current menu's cursor on index and taps A for one frame: a longer press also
         /// reaches the next screen, whose fresh pad state takes it as a new press.

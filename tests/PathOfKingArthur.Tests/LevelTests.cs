@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using TiledLib;
+using Xunit;
+
+namespace PathOfKingArthur.Tests
+{
+    public class LevelTests
+    {
+        [Fact]
+        public void BattleSpawnsWavesThatMarchFightAndPayTheHero()
+        {
+            GameDriver.Play(Battle);
+        }
+
+        static IEnumerable<int> Battle(GameDriver d)
+        {
+            foreach (int f in d.NewGame(0)) yield return f;
+            // Preview: nothing spawns until A.
+            yield return 30;
+            Assert.Empty(d.Get<List<GameObject>>("enemies"));
+            Assert.Equal(2, d.Get<List<Tower>>("towers").Count);
+            foreach (int f in d.Press(Keys.Space, 1)) yield return f;
+            Assert.False(d.Get<bool>("previewLevel"));
+            MainCharacter hero = d.Hero;
+            hero.xp = 190;
+            int money = hero.money;
+
+            // The hero walks up until the wall row stops him.
+            d.Hold(Keys.Up);
+            yield return 90;
+            d.Release(Keys.Up);
+            Assert.InRange(hero.animatedSprite.Position.Y, 20f, 60f);
+
+            // The right stick throws the hero's weapon.
+            d.Hold(Keys.L);
+            foreach (int f in d.Until(() => d.Get<List<AttackObject>>("playerAttackObject").Count > 0)) yield return f;
+            d.Release(Keys.L);
+
+            // Enemies march from the far marching point, allies from the near one, and they fight.
+            List<GameObject> enemies = d.Get<List<GameObject>>("enemies");
+            foreach (int f in d.Until(() => enemies.Any(e => e.spawned && e.animatedSprite.Position.X < 800))) yield return f;
+            Assert.Contains(d.Get<List<GameObject>>("playersArmy"), a => a.animatedSprite.Position.X > 40);
+            foreach (int f in d.Until(() => hero.money > money, 60 * 60)) yield return f;
+            Assert.True(hero.xp > 190);
+            Assert.Equal(2, hero.currentLevel());
+            Assert.Equal(2, hero.pointsToAssign);
+        }
+
+        [Fact]
+        public void TrapsHurtTheHeroAndSwitchBoxesTurn()
+        {
+            GameDriver.Play(Traps);
+        }
+
+        static IEnumerable<int> Traps(GameDriver d)
+        {
+            foreach (int f in d.NewGame(0)) yield return f;
+            foreach (int f in d.LoadCell(1, 0)) yield return f;
+            while (d.Menu == "DialogueMenu")
+                foreach (int f in d.Press(Keys.Space, 1)) yield return f;
+            Assert.Equal(2, d.Get<List<Spike>>("spikes").Count);
+            Assert.Equal(2, d.Get<List<Flood>>("floods").Count);
+            Assert.Equal(2, d.Get<List<SharpDisk>>("sharpDisks").Count);
+            List<SwitchBox> boxes = d.Get<List<SwitchBox>>("switchBoxes");
+            Assert.Equal(2, boxes.Count);
+            foreach (int f in d.Press(Keys.Space, 1)) yield return f;
+
+            // Standing on lava hurts.
+            MainCharacter hero = d.Hero;
+            hero.animatedSprite.Position = new Vector2(280, 400);
+            int hitPoints = hero.HitPoints;
+            foreach (int f in d.Until(() => hero.HitPoints < hitPoints)) yield return f;
+            // Towers fire.
+            foreach (int f in d.Until(() => d.Get<List<Projectile>>("projectiles").Count > 0)) yield return f;
+        }
+    }
+}
