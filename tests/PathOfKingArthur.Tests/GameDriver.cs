@@ -72,8 +72,12 @@ namespace PathOfKingArthur.Tests
             }
         }
 
+        /// <summary>Game time so far, in seconds.</summary>
+        public double Seconds { get; private set; }
+
         public override void Update(GameTime gameTime)
         {
+            Seconds += gameTime.ElapsedGameTime.TotalSeconds;
             if (++frames >= MaxFrames) { Game.Exit(); return; }
             if (wait-- > 0) return;
             try

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using TiledLib;
 using Xunit;
 
@@ -38,6 +40,11 @@ namespace PathOfKingArthur.Tests
             d.Hold(Keys.L);
             foreach (int f in d.Until(() => d.Get<List<AttackObject>>("playerAttackObject").Count > 0)) yield return f;
             d.Release(Keys.L);
+            yield return 1;
+            // Music plays in the level, and the throw plays its sound.
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            Assert.Contains(MediaPlayer.Queue.ActiveSong, d.Get<List<Song>>("backgroundMusic"));
+            Assert.Equal(SoundState.Playing, d.Get<Sound>("playerAttackReleaseSoundInstance").State);
 
             // Enemies march from the far marching point, allies from the near one, and they fight.
             List<GameObject> enemies = d.Get<List<GameObject>>("enemies");

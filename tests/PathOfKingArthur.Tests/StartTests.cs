@@ -29,6 +29,8 @@ namespace PathOfKingArthur.Tests
             Assert.NotNull(d.Get<SpriteFont>("font"));
             Assert.True(d.Get<Menu>("startMenu").ControllerOneCheck);
             Assert.Equal("StartMenu", d.Menu);
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
+            Assert.Same(d.Get<Song>("introMusic"), MediaPlayer.Queue.ActiveSong);
 
             foreach (int f in d.ToStartMenu()) yield return f;
             Menu startMenu = d.Get<Menu>("startMenu");
@@ -36,11 +38,22 @@ namespace PathOfKingArthur.Tests
             Assert.Equal(7, startMenu.ItemList.Count);
             Assert.True(Microsoft.Xna.Framework.Input.GamePad.GetState(startMenu.PlayersIndex).IsConnected);
             Assert.Equal(startMenu.PlayersIndex, d.Get<Microsoft.Xna.Framework.PlayerIndex>("playerIndex"));
+            // The stick moves the cursor at most once per 0.2 s, within the list.
             d.Hold(Keys.Down);
             yield return 4;
             d.Release(Keys.Down);
             yield return 2;
             Assert.Equal(1, startMenu.SelectedItem);
+            d.Hold(Keys.Down);
+            yield return 60 * 3;
+            Assert.Equal(6, startMenu.SelectedItem);
+            d.Release(Keys.Down);
+            double start = d.Seconds;
+            d.Hold(Keys.Up);
+            yield return 20;
+            d.Release(Keys.Up);
+            int moves = 6 - startMenu.SelectedItem;
+            Assert.InRange(moves, 1, (int)((d.Seconds - start) / 0.2) + 1);
         }
     }
 }
