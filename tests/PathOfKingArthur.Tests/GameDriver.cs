@@ -167,6 +167,14 @@ namespace PathOfKingArthur.Tests
             yield return 2;
         }
 
+        /// <summary>Ends the level's battle at once: no queued or pending enemies, every enemy dead.</summary>
+        public void EndBattle()
+        {
+            Get<List<string>>("queuedEnemies").Clear();
+            Get<List<TiledLib.Event>>("events").Clear();
+            foreach (TiledLib.GameObject enemy in Get<List<TiledLib.GameObject>>("enemies")) enemy.hitPoints = 0;
+        }
+
         /// <summary>
         /// Puts the current menu's cursor on index and taps A for one frame: a longer press also
         /// reaches the next screen, whose fresh pad state takes it as a new press.

@@ -186,9 +186,7 @@ namespace PathOfKingArthur.Tests
             foreach (int f in d.LoadCell(1, 0)) yield return f;
             Assert.True(d.Get<bool>("gameOver"));
             foreach (int f in d.Press(Keys.Space, 1)) yield return f;
-            d.Get<List<string>>("queuedEnemies").Clear();
-            d.Get<List<Event>>("events").Clear();
-            foreach (GameObject enemy in d.Get<List<GameObject>>("enemies")) enemy.hitPoints = 0;
+            d.EndBattle();
             foreach (int f in d.Until(() => d.Menu == "StoryMenu")) yield return f;
             Assert.StartsWith("So Uther captured the castle", d.Get<List<Story>>("storyPictures")[0].line);
             foreach (int f in d.Press(Keys.Space, 1)) yield return f;

@@ -75,9 +75,7 @@ namespace PathOfKingArthur.Tests
             foreach (int f in d.Press(Keys.Space, 1)) yield return f;
             Layer layer = d.Get<Map>("map").Layers[0];
             Assert.Equal(-1, layer.GetCellIndex(22, 6));
-            d.Get<List<string>>("queuedEnemies").Clear();
-            d.Get<List<Event>>("events").Clear();
-            foreach (GameObject enemy in d.Get<List<GameObject>>("enemies")) enemy.hitPoints = 0;
+            d.EndBattle();
             foreach (int f in d.Until(() => d.Get<bool>("victory"))) yield return f;
             Assert.Equal(1, layer.GetCellIndex(22, 6));
             Assert.Equal(3, d.Get<List<AnimatedSprite>>("glowingExits").Count);
