@@ -233,6 +233,9 @@ namespace PathOfKingArthur
                     }
                     mc.HitPoints = mc.StartHitPoints;
                     mc.PushBack = false;
+                    // The new hero takes in the pad as it is now, so the press that asked for this
+                    // load (New Game, Restart, Continue) is not read again as a new press.
+                    mc.UpdateGamePad();
                     // A savedMoney of -1 means that no saved amount is waiting. The value is used
                     // once, by the first player in the list, and then set back to -1.
                     if (savedMoney != -1)

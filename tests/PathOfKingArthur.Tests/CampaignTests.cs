@@ -28,7 +28,8 @@ namespace PathOfKingArthur.Tests
             yield return 2;
             // In trial the confirmation offers only "New Game".
             Assert.Single(d.Get<Menu>("startGameConfirmationMenu").ItemList);
-            foreach (int f in d.Choose(0)) yield return f;
+            // A press held as a hand holds it: the story still starts at its first slide.
+            foreach (int f in d.Press(Keys.Space, 6)) yield return f;
             Assert.Equal("StoryMenu", d.Menu);
             Assert.Equal(slides, d.Get<List<Story>>("storyPictures").Count);
             for (int i = 0; i < slides; i++)
