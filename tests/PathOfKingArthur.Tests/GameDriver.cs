@@ -114,6 +114,13 @@ namespace PathOfKingArthur.Tests
             }
         }
 
+        /// <summary>Waits for this much game time.</summary>
+        public IEnumerable<int> Wait(double seconds)
+        {
+            double end = Seconds + seconds;
+            return Until(() => Seconds >= end);
+        }
+
         public string Menu { get { return Get<object>("menuState").ToString(); } }
 
         public T Get<T>(string name) { return (T)Field(Game1.GetType(), name).GetValue(Game1); }

@@ -32,7 +32,7 @@ namespace PathOfKingArthur.Tests
 
             // The hero walks up until the wall row stops him.
             d.Hold(Keys.Up);
-            yield return 90;
+            foreach (int f in d.Wait(1.5)) yield return f;
             d.Release(Keys.Up);
             Assert.InRange(hero.animatedSprite.Position.Y, 20f, 60f);
 

@@ -45,7 +45,7 @@ namespace PathOfKingArthur.Tests
             yield return 2;
             Assert.Equal(1, startMenu.SelectedItem);
             d.Hold(Keys.Down);
-            yield return 60 * 3;
+            foreach (int f in d.Wait(3)) yield return f;
             Assert.Equal(6, startMenu.SelectedItem);
             d.Release(Keys.Down);
             double start = d.Seconds;
