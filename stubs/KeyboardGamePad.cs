@@ -17,7 +17,7 @@ namespace Stubs
         [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
 
         // SDL game controller buttons 0..14: A, B, X, Y, Back, Guide, Start, LeftStick, RightStick,
-        // LeftShoulder, RightShoulder, DPad up, down, left, right. Guide has no key.
+        // LeftShoulder, RightShoulder, DPad up, down, left, right. Guide and LeftStick have no key.
         static readonly Keys[] ButtonKeys = { Keys.Space, Keys.B, Keys.X, Keys.Y, Keys.Back, Keys.None, Keys.P,
             Keys.None, Keys.R, Keys.Q, Keys.E, Keys.T, Keys.G, Keys.F, Keys.H };
 

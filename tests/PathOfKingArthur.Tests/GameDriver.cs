@@ -130,8 +130,6 @@ namespace PathOfKingArthur.Tests
             return Game1.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(Game1, args);
         }
 
-        public static T Get<T>(object target, string name) { return (T)Field(target.GetType(), name).GetValue(target); }
-
         static FieldInfo Field(Type type, string name)
         {
             for (; type != null; type = type.BaseType)
@@ -192,19 +190,10 @@ namespace PathOfKingArthur.Tests
             return Press(Keys.Space, 1);
         }
 
+        /// <summary>The menu the game is in: each menu state has a field of the same name, lower-cased first.</summary>
         Menu CurrentMenu()
         {
-            switch (Menu)
-            {
-                case "StartMenu": return Get<Menu>("startMenu");
-                case "PauseMenu": return Get<Menu>("pauseMenu");
-                case "GameOverMenu": return Get<Menu>("gameOverMenu");
-                case "StartGameConfirmationMenu": return Get<Menu>("startGameConfirmationMenu");
-                case "OverwriteSavedGameMenu": return Get<Menu>("overwriteSavedGameMenu");
-                case "TravelConfirmationMenu": return Get<Menu>("travelConfirmationMenu");
-                case "ExitGameMenu": return Get<Menu>("exitGameMenu");
-                default: throw new InvalidOperationException("no menu to choose from in " + Menu);
-            }
+            return Get<Menu>(char.ToLowerInvariant(Menu[0]) + Menu.Substring(1));
         }
     }
 }
