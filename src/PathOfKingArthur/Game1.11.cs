@@ -66,6 +66,8 @@ namespace PathOfKingArthur
 
 			}
 
+			DrawMessage(font);
+
 			// The confirmation menu is drawn last so that it appears on top of the title screen
 			// and the hint.
 			if (menuState == Menus.StartGameConfirmationMenu)
@@ -210,6 +212,23 @@ namespace PathOfKingArthur
 
 			spriteBatch.End();
 
+			DrawMessage(font);
+		}
+
+		// The purchase message is centred under both menus' last item, like the start hint.
+		private void DrawMessage(SpriteFont font)
+		{
+			if (showMessage)
+			{
+				Vector2 messageSize = font.MeasureString(message);
+				Vector2 messagePosition = new Vector2(this.GraphicsDevice.Viewport.Width / 2 - messageSize.X / 2, 650);
+
+				DrawBackgroundForText(messageSize, messagePosition, false);
+
+				spriteBatch.Begin();
+				spriteBatch.DrawString(font, message, messagePosition, unselectedTextColor);
+				spriteBatch.End();
+			}
 		}
 
 		private void DrawDialogueMenu(GameTime gameTime, SpriteFont font)
