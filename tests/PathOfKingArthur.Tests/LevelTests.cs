@@ -75,6 +75,14 @@ namespace PathOfKingArthur.Tests
             Assert.Equal(2, boxes.Count);
             foreach (int f in d.Press(Keys.Space, 1)) yield return f;
 
+            // In the battle, A turns the green group: the wall moves from box 0 to box 1.
+            Layer collision = d.Get<Map>("map").Layers[0];
+            int[] Walls() => boxes.Select(b => collision.GetCellIndex((int)b.AnimatedSprite.Position.X / 40, (int)b.AnimatedSprite.Position.Y / 40)).ToArray();
+            Assert.Equal(new[] { -1, 1 }, Walls());
+            foreach (int f in d.Press(Keys.Space, 1)) yield return f;
+            Assert.Equal(new[] { false, true }, boxes.Select(b => b.Occupied));
+            Assert.Equal(new[] { 1, -1 }, Walls());
+
             // Standing on lava hurts.
             MainCharacter hero = d.Hero;
             hero.animatedSprite.Position = new Vector2(280, 400);
