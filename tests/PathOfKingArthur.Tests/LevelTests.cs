@@ -36,20 +36,26 @@ namespace PathOfKingArthur.Tests
             d.Release(Keys.Up);
             Assert.InRange(hero.animatedSprite.Position.Y, 20f, 60f);
 
-            // The right stick throws the hero's weapon.
+            // Enemies march from the far marching point, allies from the near one, and they fight.
+            List<GameObject> enemies = d.Get<List<GameObject>>("enemies");
+            foreach (int f in d.Until(() => enemies.Any(e => e.spawned && e.animatedSprite.Position.X < 800))) yield return f;
+            Assert.Contains(d.Get<List<GameObject>>("playersArmy"), a => a.animatedSprite.Position.X > 40);
+
+            // The right stick throws the hero's weapon along his row, and it hurts the enemy it meets.
+            GameObject enemy = enemies.First(e => e.spawned && e.animatedSprite.Position.X < 800);
+            hero.animatedSprite.Position = enemy.animatedSprite.Position - new Vector2(120, 0);
+            int hitPoints = enemy.hitPoints;
+            List<AttackObject> throws = d.Get<List<AttackObject>>("playerAttackObject");
             d.Hold(Keys.L);
-            foreach (int f in d.Until(() => d.Get<List<AttackObject>>("playerAttackObject").Count > 0)) yield return f;
+            foreach (int f in d.Until(() => throws.Count > 0)) yield return f;
             d.Release(Keys.L);
             yield return 1;
             // Music plays in the level, and the throw plays its sound.
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
             Assert.Contains(MediaPlayer.Queue.ActiveSong, d.Get<List<Song>>("backgroundMusic"));
             Assert.Equal(SoundState.Playing, d.Get<Sound>("playerAttackReleaseSoundInstance").State);
-
-            // Enemies march from the far marching point, allies from the near one, and they fight.
-            List<GameObject> enemies = d.Get<List<GameObject>>("enemies");
-            foreach (int f in d.Until(() => enemies.Any(e => e.spawned && e.animatedSprite.Position.X < 800))) yield return f;
-            Assert.Contains(d.Get<List<GameObject>>("playersArmy"), a => a.animatedSprite.Position.X > 40);
+            foreach (int f in d.Until(() => enemy.hitPoints < hitPoints || throws.Count == 0)) yield return f;
+            Assert.True(enemy.hitPoints < hitPoints);
             foreach (int f in d.Until(() => hero.money > money, 60 * 60)) yield return f;
             Assert.True(hero.xp > 190);
             Assert.Equal(2, hero.currentLevel());
@@ -88,6 +94,13 @@ namespace PathOfKingArthur.Tests
             hero.animatedSprite.Position = new Vector2(280, 400);
             int hitPoints = hero.HitPoints;
             foreach (int f in d.Until(() => hero.HitPoints < hitPoints)) yield return f;
+            // A spike hurts the unit on its own cell once it is out.
+            Spike spike = d.Get<List<Spike>>("spikes")[0];
+            hero.animatedSprite.Position = spike.position;
+            foreach (int f in d.Until(() => spike.spikeReleased && spike.timerToLiveCurrent > .5f)) yield return f;
+            hitPoints = hero.HitPoints;
+            yield return 5;
+            Assert.True(hero.HitPoints < hitPoints);
             // Towers fire.
             foreach (int f in d.Until(() => d.Get<List<Projectile>>("projectiles").Count > 0)) yield return f;
         }
