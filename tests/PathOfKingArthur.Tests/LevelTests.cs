@@ -41,10 +41,12 @@ namespace PathOfKingArthur.Tests
             foreach (int f in d.Until(() => enemies.Any(e => e.spawned && e.animatedSprite.Position.X < 800))) yield return f;
             Assert.Contains(d.Get<List<GameObject>>("playersArmy"), a => a.animatedSprite.Position.X > 40);
 
-            // The right stick throws the hero's weapon along his row, and it hurts the enemy it meets.
+            // The right stick throws the hero's weapon along his row, and it hurts the enemy it meets:
+            // made strong enough to kill it, the throw pays the hero.
             GameObject enemy = enemies.First(e => e.spawned && e.animatedSprite.Position.X < 800);
             hero.animatedSprite.Position = enemy.animatedSprite.Position - new Vector2(120, 0);
             int hitPoints = enemy.hitPoints;
+            hero.damage = hitPoints;
             List<AttackObject> throws = d.Get<List<AttackObject>>("playerAttackObject");
             d.Hold(Keys.L);
             foreach (int f in d.Until(() => throws.Count > 0)) yield return f;
