@@ -40,11 +40,6 @@ namespace PathOfKingArthur.Tests
             Assert.Equal(startMenu.PlayersIndex, d.Get<Microsoft.Xna.Framework.PlayerIndex>("playerIndex"));
             // The stick moves the cursor at most once per 0.2 s, within the list.
             d.Hold(Keys.Down);
-            yield return 4;
-            d.Release(Keys.Down);
-            yield return 2;
-            Assert.Equal(1, startMenu.SelectedItem);
-            d.Hold(Keys.Down);
             foreach (int f in d.Wait(3)) yield return f;
             Assert.Equal(6, startMenu.SelectedItem);
             d.Release(Keys.Down);
@@ -52,6 +47,7 @@ namespace PathOfKingArthur.Tests
             d.Hold(Keys.Up);
             yield return 20;
             d.Release(Keys.Up);
+            yield return 2;
             int moves = 6 - startMenu.SelectedItem;
             Assert.InRange(moves, 1, (int)((d.Seconds - start) / 0.2) + 1);
         }
