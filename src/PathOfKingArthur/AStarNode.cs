@@ -186,6 +186,10 @@ namespace PathOfKingArthur
                 }
                 // A node costlier than the head goes to the front.
                 if (FOpenList[0].TotalCost < this.TotalCost) { j = 0; }
+                // The halving steps stop near the middle, so j is walked on to the node's place;
+                // one cheaper than every node goes to the end.
+                while (j < FOpenList.Count && FOpenList[j].TotalCost > TotalCost) { j++; }
+                while (j > 0 && FOpenList[j - 1].TotalCost < TotalCost) { j--; }
                 FOpenList.Insert(j, this);
             }
             else { FOpenList.Add(this); }

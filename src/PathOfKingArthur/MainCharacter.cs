@@ -147,6 +147,7 @@ namespace PathOfKingArthur
         public MainCharacter(string name, Texture2D texture, int width, int height, int frames)
             : this()
         {
+            this.name = name;
             this.animatedSprite = new AnimatedSprite(texture, width, height, frames);
         }
         public MainCharacter(Texture2D texture, int width, int height, int frames)

@@ -83,24 +83,32 @@ namespace PathOfKingArthur
             string[] files=container.GetFileNames();
             List<string> availableChars = new List<string>();
             
-            foreach (string filename in files)
+            try
             {
-                if (container.FileExists(filename))
+                foreach (string filename in files)
                 {
-                    //we have a valid file so read it
-                    Stream stream = container.OpenFile(filename, FileMode.Open);
-                    XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-                    SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
-                    stream.Close();
-                    // The entry with this exact name is a speed time record, not a playable
-                    // character, so it is left out of the list.
-                    if ((data.CharacterName).ToString() != "SpeedTimeRecord5827465" && filename.Contains(userID+"-"))
+                    if (container.FileExists(filename))
                     {
-                        availableChars.Add(data.CharacterName);
+                        //we have a valid file so read it
+                        SaveGameData data;
+                        using (Stream stream = container.OpenFile(filename, FileMode.Open))
+                        {
+                            XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
+                            data = (SaveGameData)serializer.Deserialize(stream);
+                        }
+                        // The entry with this exact name is a speed time record, not a playable
+                        // character, so it is left out of the list.
+                        if ((data.CharacterName).ToString() != "SpeedTimeRecord5827465" && filename.Contains(userID+"-"))
+                        {
+                            availableChars.Add(data.CharacterName);
+                        }
                     }
                 }
             }
-            container.Dispose();
+            finally
+            {
+                container.Dispose();
+            }
             return availableChars;
         }
         public void SaveGame(StorageDevice device, SaveGameData saveGameData, PlayerIndex playerIndex, string userID)
@@ -253,14 +261,14 @@ namespace PathOfKingArthur
             // Close the wait handle.
             result2.AsyncWaitHandle.Close();
             string saveFile = filename;
-            // OpenOrCreate does not shorten an existing file, so a shorter new record can leave
-            // old bytes after the XML.
-            Stream stream = container.OpenFile(saveFile, FileMode.OpenOrCreate);
+            // Create empties an existing file, so a shorter new record leaves no old bytes after
+            // the XML.
+            Stream stream = container.OpenFile(saveFile, FileMode.Create);
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
             serializer.Serialize(stream, Data);
+            stream.Close();
             // Dispose the container, to commit changes.
             container.Dispose();
-            stream.Close();
         }
         /// <summary>
         /// Attempts to load the data for this save from the storage container.  If this save
@@ -306,16 +314,21 @@ namespace PathOfKingArthur
 
             // Open the file.
             Stream stream = container.OpenFile(filename, FileMode.Open);
+            SaveGameData data;
+            try
+            {
+                // Read the data from the file.
+                XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
+                data = (SaveGameData)serializer.Deserialize(stream);
+            }
+            finally
+            {
+                // Close the file.
+                stream.Close();
 
-            // Read the data from the file.
-            XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-            SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
-
-            // Close the file.
-            stream.Close();
-
-            // Dispose the container.
-            container.Dispose();
+                // Dispose the container.
+                container.Dispose();
+            }
           
             return data;
         }

@@ -42,6 +42,12 @@ namespace PathOfKingArthur.Tests
             Assert.Equal(new[] { new Point(-1, -1) }, AStar.FindPath(new Vector2(20, 20), new Vector2(100, 20), layer, 0, 0));
             layer.ChangeCellToCollide(2, 4);
             Assert.False(AStar.PathIsClear(new Vector2(20, 20), new Vector2(180, 20), layer, 0, 0, null));
+
+            // Push keeps the open list costliest first, so the cheapest node is the last one.
+            List<AStarNode> open = new List<AStarNode>();
+            foreach (double cost in new[] { 10, 5, 9, 8, 7, 6, 4, 4.5 })
+                open = new AStarNode(null, null, cost).Push(open);
+            Assert.Equal(new[] { 10, 9, 8, 7, 6, 5, 4.5, 4 }, open.Select(n => n.TotalCost));
         }
 
         [Fact]
@@ -105,6 +111,11 @@ namespace PathOfKingArthur.Tests
             Assert.Equal((250, 1, true, "cat:dog:"), (loaded.gold, loaded.MapX, loaded.dog, loaded.troopOrder));
             Assert.Equal(new[] { "King Uther", "Young Arthur" }, Save.LoadAvailableSavedGames(device, "GAMERTAG").OrderBy(n => n));
             Assert.Empty(Save.LoadAvailableSavedGames(device, "SOMEONE"));
+
+            // A shorter high score record replaces a longer one whole.
+            save.SaveHighScores(new Save.SaveGameData { CharacterName = "SpeedTimeRecord5827465", troopOrder = "cat:dog:druid:fairy:" }, "scores.sav", device);
+            save.SaveHighScores(new Save.SaveGameData { CharacterName = "SpeedTimeRecord5827465" }, "scores.sav", device);
+            Assert.Equal(2, Save.LoadAvailableSavedGames(device, "GAMERTAG").Count);
 
             save.DeleteGame(device, "King Uther", PlayerIndex.One, "GAMERTAG");
             Assert.Equal(-1, new Save().LoadGame(device, PlayerIndex.One, "King Uther", "GAMERTAG").gold);
