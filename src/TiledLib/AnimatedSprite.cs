@@ -230,15 +230,16 @@ namespace TiledLib
         #region Public Methods
 
         /// <summary>
-        /// Compares zoomed positions against the limits but assigns unzoomed values. With width
-        /// 800, a 32-pixel frame and safeArea.Left 20, the largest X is 748.
+        /// Compares zoomed positions against the limits, in screen pixels, and assigns them divided
+        /// by zoom. With width 800, a 32-pixel frame, safeArea.Left 20 and zoom 1, the largest X is
+        /// 748; the margin right and below is the one left and above.
         /// </summary>
         public void ClampToArea(int width, int height, Rectangle safeArea, float zoom)
         {
-            if (position.X * zoom < safeArea.Left) position.X = safeArea.Left;
-            if (position.Y * zoom < safeArea.Top) position.Y = safeArea.Top;
-            if (position.X * zoom > width - this.CurrentFrameSequence.CurrentRect.Width - safeArea.Left) position.X = width - this.CurrentFrameSequence.CurrentRect.Width - safeArea.Left;
-            if (position.Y * zoom > height - this.CurrentFrameSequence.CurrentRect.Height - safeArea.Bottom) position.Y = height - this.CurrentFrameSequence.CurrentRect.Height - safeArea.Bottom;
+            if (position.X * zoom < safeArea.Left) position.X = safeArea.Left / zoom;
+            if (position.Y * zoom < safeArea.Top) position.Y = safeArea.Top / zoom;
+            if (position.X * zoom > width - this.CurrentFrameSequence.CurrentRect.Width * zoom - safeArea.Left) position.X = (width - safeArea.Left) / zoom - this.CurrentFrameSequence.CurrentRect.Width;
+            if (position.Y * zoom > height - this.CurrentFrameSequence.CurrentRect.Height * zoom - safeArea.Top) position.Y = (height - safeArea.Top) / zoom - this.CurrentFrameSequence.CurrentRect.Height;
         }
         /// <summary>
         /// Limits are in screen pixels and are divided by zoom when assigned; at zoom 2, startWidth
@@ -248,8 +249,8 @@ namespace TiledLib
         {
             if (position.X * zoom < startWidth) position.X = startWidth/zoom;
             if (position.Y * zoom < startHeight) position.Y = startHeight/zoom;
-            if (position.X > endWidth/zoom - this.CurrentFrameSequence.CurrentRect.Width * zoom ) position.X = endWidth/zoom - this.CurrentFrameSequence.CurrentRect.Width * zoom;
-            if (position.Y > endHeight/zoom - this.CurrentFrameSequence.CurrentRect.Height * zoom ) position.Y = endHeight/zoom - this.CurrentFrameSequence.CurrentRect.Height * zoom;
+            if (position.X > endWidth/zoom - this.CurrentFrameSequence.CurrentRect.Width ) position.X = endWidth/zoom - this.CurrentFrameSequence.CurrentRect.Width;
+            if (position.Y > endHeight/zoom - this.CurrentFrameSequence.CurrentRect.Height ) position.Y = endHeight/zoom - this.CurrentFrameSequence.CurrentRect.Height;
         }
 
         /// <summary>
@@ -347,11 +348,10 @@ namespace TiledLib
             FrameAnimationSequence currentSequence = this.CurrentFrameSequence;
             if (currentSequence != null)
             {
-                // The destination size is Center, which the constructors set to half the frame, so
-                // the frame draws at half size.
+                // The destination is the frame's own size, so the frame draws at full size.
                 spriteBatch.Draw(
                     texture,
-                    new Rectangle ((int)pos.X, (int)pos.Y, (int)center.X, (int)center.Y),
+                    new Rectangle ((int)pos.X, (int)pos.Y, currentSequence.CurrentRect.Width, currentSequence.CurrentRect.Height),
                     currentSequence.CurrentRect,
                     Color.White
                 );
@@ -504,7 +504,10 @@ namespace TiledLib
                 return Vector2.Zero;
 
             // Returns the overlap, pointing from b's centre to a's centre. Width 32 on both with
-            // centres 20 apart gives a 12-unit push. Identical centres give NaN components.
+            // centres 20 apart gives a 12-unit push. Identical centres have no direction to push
+            // along, so they give no push.
+            if (aCenter == Vector2.Zero)
+                return Vector2.Zero;
             float moveDist = dist - aCenter.Length();
 
             aCenter.Normalize();

@@ -90,9 +90,9 @@ namespace TiledLib
             // The health bar sits one pixel above the sprite, is as wide as it and is 2 pixels
             // tall.
             hpBar = new Rectangle(pX, pY - 1, animatedSprite.Width, 2);
-            // A fresh Random per object is seeded from the clock, so objects built in the same
-            // tick get the same first attack delay.
-            Random ran = new Random();
+            // The one shared generator, so objects built in the same tick get different first
+            // attack delays.
+            Random ran = RandomFunctions.Random;
             // Starting the attack timer at a random value in [0,1) keeps a group spawned together
             // from all striking on the same frame.
             attackTimer = (float)ran.NextDouble();

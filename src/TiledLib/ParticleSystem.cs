@@ -374,8 +374,8 @@ namespace TiledLib
                         c = c * alpha;
                         float whaha = p.Scale;
 
-                        batch.Draw(texture, p.Position + offset, null, c, 0.0f, origin,
-                           1.0f, SpriteEffects.None, 0);
+                        batch.Draw(texture, p.Position + offset, null, c, p.Rotation, origin,
+                           whaha, SpriteEffects.None, 0);
                     }
                 }
 

@@ -66,6 +66,28 @@ namespace PathOfKingArthur.Tests
         }
 
         [Fact]
+        public void SpritesClampInsideTheSafeAreaAtAnyZoomAndPushApart()
+        {
+            TiledLib.AnimatedSprite sprite = new TiledLib.AnimatedSprite { Width = 32, Center = new Vector2(16, 16) };
+            sprite.AddFrameSequence("walk", new TiledLib.FrameAnimationSequence(1, 32, 32, 0, 0));
+            Rectangle safeArea = new Rectangle(20, 20, 760, 560);
+            // At zoom 2 a sprite well inside stays put, and one past the edges stops with its frame on them.
+            sprite.Position = new Vector2(200, 150);
+            sprite.ClampToArea(800, 600, safeArea, 2f);
+            Assert.Equal(new Vector2(200, 150), sprite.Position);
+            sprite.Position = new Vector2(1000, 1000);
+            sprite.ClampToArea(800, 600, safeArea, 2f);
+            Assert.Equal(new Vector2(358, 258), sprite.Position);
+            sprite.Position = new Vector2(1000, 1000);
+            sprite.ClampToArea(20, 20, 780, 580, 2f);
+            Assert.Equal(new Vector2(358, 258), sprite.Position);
+
+            TiledLib.AnimatedSprite other = new TiledLib.AnimatedSprite { Width = 32, Center = new Vector2(16, 16), Position = new Vector2(378, 258) };
+            Assert.Equal(new Vector2(-12, 0), TiledLib.AnimatedSprite.CollisionMovement(sprite, other, Vector2.Zero));
+            Assert.Equal(Vector2.Zero, TiledLib.AnimatedSprite.CollisionMovement(sprite, other, new Vector2(20, 0)));
+        }
+
+        [Fact]
         public void HeroLevelsFollowTheXpThresholdsAndGrantPoints()
         {
             MainCharacter hero = (MainCharacter)RuntimeHelpers.GetUninitializedObject(typeof(MainCharacter));
