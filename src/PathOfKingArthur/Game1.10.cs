@@ -262,6 +262,7 @@ namespace PathOfKingArthur
                 spriteBatch.Draw(background, backgroundRect, color);
             }
             spriteBatch.End();
+            background.Dispose();
         }
 
         //same overloaded method but with a rectangle. yay brute force!
@@ -269,14 +270,14 @@ namespace PathOfKingArthur
         {
             // Unlike the overload above, this one draws into the caller's batch. spriteBatch must
             // already be inside Begin when it is called.
-            Texture2D background = new Texture2D(GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
+            if (panelBackground == null) panelBackground = new Texture2D(GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
             Color color = new Color();
             color = Color.RoyalBlue;
             // Alpha 180 makes these panels slightly more transparent than the text backgrounds.
             color.A = 180;
 
-            background.SetData(new[] { color});
-            spriteBatch.Draw(background, position, color);
+            panelBackground.SetData(new[] { color});
+            spriteBatch.Draw(panelBackground, position, color);
         }
 
         /// <summary>
@@ -367,6 +368,7 @@ namespace PathOfKingArthur
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             spriteBatch.Draw(background, backgroundRect, Color.White);
             spriteBatch.End();
+            background.Dispose();
             // The batch is reopened with default settings, not whatever settings the caller had
             // used.
             spriteBatch.Begin();

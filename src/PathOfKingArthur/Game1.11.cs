@@ -187,6 +187,7 @@ namespace PathOfKingArthur
 
 
 			spriteBatch.End();
+			texture.Dispose();
 
 			DrawAandBButtons(false, true, false, false);
 		}

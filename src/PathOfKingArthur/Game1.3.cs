@@ -676,6 +676,7 @@ namespace PathOfKingArthur
                             {
                                 story = properties["dialog"];
                             }
+                            if ((int.Parse(min) == -1 && int.Parse(max) == -1) || (storyProgress <= int.Parse(max) && storyProgress >= int.Parse(min)))
                             {
                                 string[] parts = story.Split(':');
                                 List<string> dialogparts = new List<string>();
@@ -690,8 +691,8 @@ namespace PathOfKingArthur
                                 npcs.Add(npc);
 
 
-                                // A storyDialog object opens the dialogue menu as soon as the
-                                // level loads, without checking min or max. Closing the menu
+                                // A storyDialog object whose bounds hold storyProgress opens the
+                                // dialogue menu as soon as the level loads. Closing the menu
                                 // returns to play.
                                 dialogCurrentIndex = 0;
                                 dialogText = dialogparts;

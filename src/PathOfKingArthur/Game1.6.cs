@@ -123,9 +123,10 @@ namespace PathOfKingArthur
                 }
                 base.Update(gameTime);
             }
-            catch
+            catch (Exception e)
             {
-
+                // A frame's failure is reported on the error output, not dropped.
+                Console.Error.WriteLine(e);
             }
         }
 
@@ -578,7 +579,7 @@ namespace PathOfKingArthur
 
         private void UpdateGameOverMenu(GameTime gameTime)
         {
-            startMenu.UpdateSize();
+            gameOverMenu.UpdateSize();
             bool result = gameOverMenu.GetInput(playerIndex, gameTime);
             if (result)
             {

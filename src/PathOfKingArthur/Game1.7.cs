@@ -294,7 +294,7 @@ namespace PathOfKingArthur
                 }
                 else
                 {
-                    shopMenu.GameObjects.Add(new ShopMenuItem(0, 0, mysteryTextureRegion, 0, 12, "Archer", 4, 3, "archer", "????"));
+                    shopMenu.GameObjects.Add(new ShopMenuItem(0, 0, mysteryTextureRegion, 0, 999999, "Archer", 4, 3, "archer", "????"));
                 }
                 if (characterProgress.mountedknight)
                 {

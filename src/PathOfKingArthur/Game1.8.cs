@@ -56,12 +56,11 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            // Moving down: the moved troop takes the destination's timer, and the
-                            // loop subtracts spawnIncrease from slots SelectedIndex down to
-                            // SelectedItem+1. That range starts at the moved troop's own old slot,
-                            // not at the troops that shift up.
+                            // Moving down: the moved troop takes the destination's timer, and each
+                            // troop from the destination up to the slot after the old one, which
+                            // all shift up, is brought forward by spawnIncrease.
                             selectedChar.spawnTimer = playersArmy[changeAllyOrderMenu.SelectedItem].spawnTimer;
-                            for (int n = changeAllyOrderMenu.SelectedIndex; n > changeAllyOrderMenu.SelectedItem; n--)
+                            for (int n = changeAllyOrderMenu.SelectedItem; n > changeAllyOrderMenu.SelectedIndex; n--)
                             {
                                 playersArmy[n].spawnTimer -= spawnIncrease;
                             }
@@ -287,6 +286,8 @@ namespace PathOfKingArthur
                 {
                     characterProgress.fairy = true;
                 }
+                else
+                    return false;
             }
             else if (name == "fisherking")
             {
@@ -928,8 +929,9 @@ namespace PathOfKingArthur
                 {
                     Vector2 allyPos = new Vector2(ally.animatedSprite.Position.X + ally.animatedSprite.Width / 2,
                         ally.animatedSprite.Position.Y + ally.animatedSprite.Height / 2);
-                    // The filter compares the ally's Y against the x argument, not against y.
-                    if (Math.Abs((allyPos.Y) - (x)) > 20)
+                    // Allies within 20 pixels vertically are skipped, as findClosestEnemyPosition
+                    // skips heroes directly level in front.
+                    if (Math.Abs((allyPos.Y) - (y)) > 20)
                     {
                         float distance = Vector2.Distance(allyPos, new Vector2(x, y));
                         if (distance < minDistance)
@@ -944,7 +946,7 @@ namespace PathOfKingArthur
             {
                 Vector2 allyPos = new Vector2(ally.animatedSprite.Position.X + ally.animatedSprite.Width / 2,
                         ally.animatedSprite.Position.Y + ally.animatedSprite.Height / 2);
-                if (Math.Abs((allyPos.Y) - (x)) > 20)
+                if (Math.Abs((allyPos.Y) - (y)) > 20)
                 {
                     float distance = Vector2.Distance(allyPos, new Vector2(x, y));
                     if (distance < minDistance)
@@ -1045,7 +1047,7 @@ namespace PathOfKingArthur
 
             else if (n == "fairy")
             {
-                return "Angel";
+                return "Fairy";
             }
 
             else if (n == "fisherking")

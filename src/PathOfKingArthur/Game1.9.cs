@@ -696,13 +696,12 @@ namespace PathOfKingArthur
                             playerAttackObject.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
                             playerAttackObject.position = new Vector2(playerAttackObject.position.X + ((playerAttackObject.direction.X * playerAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)), playerAttackObject.position.Y + ((playerAttackObject.direction.Y * playerAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)));
                         }
-                        // Collision is checked even for a shot that expired this frame. The Y test
-                        // adds center.X, so it matches the true centre only for square shots.
+                        // Collision is checked even for a shot that expired this frame.
                         foreach (GameObject enemy in enemies)
                         {
                             if (enemy.spawned)
                             {
-                                if (playerAttackObject.position.X + playerAttackObject.center.X > enemy.animatedSprite.Position.X && playerAttackObject.position.X + playerAttackObject.center.X < enemy.animatedSprite.Position.X + enemy.animatedSprite.Width && playerAttackObject.position.Y + playerAttackObject.center.X > enemy.animatedSprite.Position.Y && playerAttackObject.position.Y + playerAttackObject.center.X < enemy.animatedSprite.Position.Y + enemy.animatedSprite.Height)
+                                if (playerAttackObject.position.X + playerAttackObject.center.X > enemy.animatedSprite.Position.X && playerAttackObject.position.X + playerAttackObject.center.X < enemy.animatedSprite.Position.X + enemy.animatedSprite.Width && playerAttackObject.position.Y + playerAttackObject.center.Y > enemy.animatedSprite.Position.Y && playerAttackObject.position.Y + playerAttackObject.center.Y < enemy.animatedSprite.Position.Y + enemy.animatedSprite.Height)
                                 {
                                     playerAttackImpactSoundInstance.Restart();
                                     // Shot effects use players[0]'s modifiers and damage no matter
@@ -772,7 +771,7 @@ namespace PathOfKingArthur
                         {
                             if (playerArmy.Alive)
                             {
-                                if (enemyAttackObject.position.X + enemyAttackObject.center.X > playerArmy.animatedSprite.Position.X && enemyAttackObject.position.X + enemyAttackObject.center.X < playerArmy.animatedSprite.Position.X + playerArmy.animatedSprite.Width && enemyAttackObject.position.Y + enemyAttackObject.center.X > playerArmy.animatedSprite.Position.Y && enemyAttackObject.position.Y + enemyAttackObject.center.X < playerArmy.animatedSprite.Position.Y + playerArmy.animatedSprite.Height)
+                                if (enemyAttackObject.position.X + enemyAttackObject.center.X > playerArmy.animatedSprite.Position.X && enemyAttackObject.position.X + enemyAttackObject.center.X < playerArmy.animatedSprite.Position.X + playerArmy.animatedSprite.Width && enemyAttackObject.position.Y + enemyAttackObject.center.Y > playerArmy.animatedSprite.Position.Y && enemyAttackObject.position.Y + enemyAttackObject.center.Y < playerArmy.animatedSprite.Position.Y + playerArmy.animatedSprite.Height)
                                 {
                                     playerArmy.hitPoints -= (int)enemyAttackObject.Damage;
                                     
@@ -787,7 +786,7 @@ namespace PathOfKingArthur
                         {
                             foreach (MainCharacter player in players)
                             {
-                                if (enemyAttackObject.position.X + enemyAttackObject.center.X > player.animatedSprite.Position.X && enemyAttackObject.position.X + enemyAttackObject.center.X < player.animatedSprite.Position.X + player.animatedSprite.Width && enemyAttackObject.position.Y + enemyAttackObject.center.X > player.animatedSprite.Position.Y && enemyAttackObject.position.Y + enemyAttackObject.center.X < player.animatedSprite.Position.Y + player.animatedSprite.Height)
+                                if (enemyAttackObject.position.X + enemyAttackObject.center.X > player.animatedSprite.Position.X && enemyAttackObject.position.X + enemyAttackObject.center.X < player.animatedSprite.Position.X + player.animatedSprite.Width && enemyAttackObject.position.Y + enemyAttackObject.center.Y > player.animatedSprite.Position.Y && enemyAttackObject.position.Y + enemyAttackObject.center.Y < player.animatedSprite.Position.Y + player.animatedSprite.Height)
                                 {
                                     enemyAttackSoundInstance.Restart();
                                     player.HitPoints -= enemyAttackObject.Damage;

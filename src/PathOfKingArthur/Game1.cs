@@ -135,6 +135,8 @@ namespace PathOfKingArthur
         private Texture2D weaponRayBeamTextureRegion;
         private Texture2D weaponCorpsePartTextureRegion;
         private Texture2D dummyTexture;
+        // Made once and kept, as a batch still holds them until it ends.
+        private Texture2D panelBackground, blueTexture, darkBlueTexture, selectTexture;
         private Texture2D dialogTextureRegion;
         private Sprite dialogSprite;
         private Texture2D mysteryTextureRegion;

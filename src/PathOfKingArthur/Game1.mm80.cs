@@ -106,9 +106,9 @@ namespace PathOfKingArthur
                     yCellPos = 438f - (float)(cellHeight * currentMapY) - cellHeight/2;
 				}
 				
-				// A 1x1 texture is created on every draw call. Drawing it with a 40x40 source
+				// A 1x1 texture, made on the first draw. Drawing it with a 40x40 source
 				// rectangle tiles the single pixel into a 40x40 square.
-				Texture2D blueTexture = new Texture2D(GraphicsDevice, 1, 1);
+				if (blueTexture == null) blueTexture = new Texture2D(GraphicsDevice, 1, 1);
             	blueTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Blue });
             	spriteBatch.Draw(blueTexture, new Vector2(xCellPos - 20 + mapOffSetX, yCellPos - 5 + mapOffSetY), new Rectangle(0, 0, 40, 40), Color.White);
                 player.animatedSprite.Draw(spriteBatch, new Vector2((int)xCellPos + mapOffSetX - 15, (int)yCellPos + mapOffSetY));
@@ -143,7 +143,7 @@ namespace PathOfKingArthur
             }
             
             
-            Texture2D darkBlueTexture = new Texture2D(GraphicsDevice, 1, 1);
+            if (darkBlueTexture == null) darkBlueTexture = new Texture2D(GraphicsDevice, 1, 1);
             // Half-grey at half alpha darkens unvisited cells without hiding the art beneath.
             darkBlueTexture.SetData<Color>(new[] { new Color(0.5f,0.5f,0.5f, 0.5f) });
             
@@ -175,7 +175,7 @@ namespace PathOfKingArthur
             }
 
 
-            Texture2D selectTexture = new Texture2D(GraphicsDevice, 1, 1);
+            if (selectTexture == null) selectTexture = new Texture2D(GraphicsDevice, 1, 1);
             selectTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Yellow });
             spriteBatch.Draw(selectTexture, new Vector2(cameraXCellPos + 10 + mapOffSetX, cameraYCellPos - 5 + mapOffSetY), new Rectangle(0, 0, 40, 40), Color.White);
             cameraSprite.Draw(spriteBatch, new Vector2((int)cameraXCellPos + mapOffSetX + 15, (int)cameraYCellPos + mapOffSetY));
@@ -263,13 +263,11 @@ namespace PathOfKingArthur
             // eleventh time at about 0.9999.
             for (float i = 0f; i < 1f; i += .1f)
             {
-                // Filled bars start 100 pixels further left than empty ones, so at volumeLevel 0.5
-                // the last yellow bar (i=0.4) sits at x = W/2-72 while the first white bar (i=0.5)
-                // sits at W/2+60.
+                // Filled and empty bars share one row, 32 pixels apart from x = W/2-100.
                 if (i < volumeLevel)
                 {
 
-                    spriteBatch.Draw(barIcon, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2 - 200 + i * 320f, 300), Microsoft.Xna.Framework.Color.Yellow);
+                    spriteBatch.Draw(barIcon, new Vector2(graphics.GraphicsDevice.Viewport.Width / 2 - 100 + i * 320f, 300), Microsoft.Xna.Framework.Color.Yellow);
                 }
                 else
                 {

@@ -42,6 +42,7 @@ namespace PathOfKingArthur.Tests
 
             // The right trigger opens the troop order: pick the first, drop it on the second.
             GameObject first = army[0];
+            float timer = army[1].spawnTimer;
             foreach (int f in d.Press(Keys.C, 1)) yield return f;
             Assert.Equal("ChangeAllyOrderMenu", d.Menu);
             yield return 1;
@@ -51,6 +52,27 @@ namespace PathOfKingArthur.Tests
             order.SelectedItem = 1;
             foreach (int f in d.Press(Keys.Space, 1)) yield return f;
             Assert.Same(first, army[1]);
+            // The troop that moves up spawns a step sooner; the moved one takes its old time.
+            Assert.Equal((timer - d.Get<float>("spawnIncrease"), timer), (army[0].spawnTimer, army[1].spawnTimer));
+        }
+
+        [Fact]
+        public void KingUthersShopKeepsTheLockedArcherOutOfReach()
+        {
+            GameDriver.Play(UthersShop);
+        }
+
+        static IEnumerable<int> UthersShop(GameDriver d)
+        {
+            foreach (int f in d.NewGame(1)) yield return f;
+            int troops = d.Get<List<GameObject>>("playersArmy").Count;
+            d.Hero.money = 12;
+            foreach (int f in d.Press(Keys.E, 1)) yield return f;
+            ShopMenu shop = d.Get<ShopMenu>("shopMenu");
+            Assert.Equal("archer", shop.GameObjects[1].easyname);
+            shop.SelectedItem = 1;
+            foreach (int f in d.Press(Keys.Space, 1)) yield return f;
+            Assert.Equal((12, troops), (d.Hero.money, d.Get<List<GameObject>>("playersArmy").Count));
         }
     }
 }
