@@ -270,13 +270,16 @@ namespace PathOfKingArthur
         {
             // Unlike the overload above, this one draws into the caller's batch. spriteBatch must
             // already be inside Begin when it is called.
-            if (panelBackground == null) panelBackground = new Texture2D(GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
             Color color = new Color();
             color = Color.RoyalBlue;
             // Alpha 180 makes these panels slightly more transparent than the text backgrounds.
             color.A = 180;
 
-            panelBackground.SetData(new[] { color});
+            if (panelBackground == null)
+            {
+                panelBackground = new Texture2D(GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
+                panelBackground.SetData(new[] { color});
+            }
             spriteBatch.Draw(panelBackground, position, color);
         }
 

@@ -108,8 +108,11 @@ namespace PathOfKingArthur
 				
 				// A 1x1 texture, made on the first draw. Drawing it with a 40x40 source
 				// rectangle tiles the single pixel into a 40x40 square.
-				if (blueTexture == null) blueTexture = new Texture2D(GraphicsDevice, 1, 1);
-            	blueTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Blue });
+				if (blueTexture == null)
+				{
+					blueTexture = new Texture2D(GraphicsDevice, 1, 1);
+					blueTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Blue });
+				}
             	spriteBatch.Draw(blueTexture, new Vector2(xCellPos - 20 + mapOffSetX, yCellPos - 5 + mapOffSetY), new Rectangle(0, 0, 40, 40), Color.White);
                 player.animatedSprite.Draw(spriteBatch, new Vector2((int)xCellPos + mapOffSetX - 15, (int)yCellPos + mapOffSetY));
 
@@ -143,9 +146,12 @@ namespace PathOfKingArthur
             }
             
             
-            if (darkBlueTexture == null) darkBlueTexture = new Texture2D(GraphicsDevice, 1, 1);
-            // Half-grey at half alpha darkens unvisited cells without hiding the art beneath.
-            darkBlueTexture.SetData<Color>(new[] { new Color(0.5f,0.5f,0.5f, 0.5f) });
+            if (darkBlueTexture == null)
+            {
+                darkBlueTexture = new Texture2D(GraphicsDevice, 1, 1);
+                // Half-grey at half alpha darkens unvisited cells without hiding the art beneath.
+                darkBlueTexture.SetData<Color>(new[] { new Color(0.5f,0.5f,0.5f, 0.5f) });
+            }
             
             for(int x = 0; x < campaignMapWidth;x++)
             {
@@ -175,8 +181,11 @@ namespace PathOfKingArthur
             }
 
 
-            if (selectTexture == null) selectTexture = new Texture2D(GraphicsDevice, 1, 1);
-            selectTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Yellow });
+            if (selectTexture == null)
+            {
+                selectTexture = new Texture2D(GraphicsDevice, 1, 1);
+                selectTexture.SetData<Color>(new[] { Microsoft.Xna.Framework.Color.Yellow });
+            }
             spriteBatch.Draw(selectTexture, new Vector2(cameraXCellPos + 10 + mapOffSetX, cameraYCellPos - 5 + mapOffSetY), new Rectangle(0, 0, 40, 40), Color.White);
             cameraSprite.Draw(spriteBatch, new Vector2((int)cameraXCellPos + mapOffSetX + 15, (int)cameraYCellPos + mapOffSetY));
 
