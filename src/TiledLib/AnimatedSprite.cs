@@ -15,8 +15,7 @@ namespace TiledLib
         #region Declarations
 
         /// <summary>
-        /// The four-argument constructor registers its sequence under this key, and Flood looks up
-        /// the literal "default", so the two must stay equal.
+        /// The four-argument constructor registers its sequence under this key.
         /// </summary>
         public static string DEFAULT_KEY = "default";
 
@@ -172,7 +171,7 @@ namespace TiledLib
         {
             get { return speed; }
             // Negative values are stored as 0.
-            set { speed = (float)Math.Max(value, 0); }
+            set { speed = Math.Max(value, 0); }
         }
 
         public float Rotation

@@ -42,8 +42,7 @@ namespace TiledLib
         public AttackObject(float pX, float pY, Texture2D text, Vector2 dir, float dist, float t)
         {
             timer = t;
-            // The second semicolon is an empty statement and has no effect.
-            distance = dist; ;
+            distance = dist;
             direction = dir;
             totalTime = timer;
             // In this overload speed is taken from dist, so a caller passing 40 gets both distance
@@ -52,8 +51,7 @@ namespace TiledLib
             texture = text;
             // Atan2(X, -Y) measures the angle clockwise from screen up, since Y grows downward;
             // (1, 0) gives pi/2 and (0, -1) gives 0.
-            float rot = (float)Math.Atan2(direction.X, -direction.Y);
-            rotation = rot;
+            rotation = (float)Math.Atan2(direction.X, -direction.Y);
             position = new Vector2(pX, pY);
             // The rectangle spans the whole texture and starts at the origin, not at the position.
             rect = new Rectangle(0, 0, text.Width, text.Height);
@@ -72,7 +70,7 @@ namespace TiledLib
         public AttackObject(float pX, float pY, Texture2D text, Vector2 dir, float dist, float t, float sp, int dam)
         {
             timer = t;
-            distance = dist; ;
+            distance = dist;
             direction = dir;
             // Normalize on a zero vector divides by zero, leaving NaN components and a NaN
             // rotation.
@@ -82,10 +80,9 @@ namespace TiledLib
             speed = sp;
             Damage = dam;
             texture = text;
-            float rot = (float)Math.Atan2(direction.X, -direction.Y);
+            rotation = (float)Math.Atan2(direction.X, -direction.Y);
             // Integer division truncates odd sizes: a 33 by 17 texture gives a center of (16, 8).
             center = new Vector2(texture.Width / 2, texture.Height / 2);
-            rotation = rot;
             position = new Vector2(pX, pY);
             rect = new Rectangle(0, 0, text.Width, text.Height);
         }

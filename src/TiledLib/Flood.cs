@@ -33,8 +33,7 @@ namespace TiledLib
             // 64-pixel frames.
             animatedSprite = new AnimatedSprite(text, text.Width / 4, text.Height, 4);
             this.textureRegion = text;
-            // This key must equal AnimatedSprite.DEFAULT_KEY, which the constructor above uses.
-            animatedSprite.FrameSequences["default"].FramesPerSecond = 10;
+            animatedSprite.FrameSequences[AnimatedSprite.DEFAULT_KEY].FramesPerSecond = 10;
             animatedSprite.Position = new Vector2(pX, pY);
             animatedSprite.IsAnimating = true;
             this.width = text.Width / 4;

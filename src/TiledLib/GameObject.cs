@@ -90,12 +90,9 @@ namespace TiledLib
             // The health bar sits one pixel above the sprite, is as wide as it and is 2 pixels
             // tall.
             hpBar = new Rectangle(pX, pY - 1, animatedSprite.Width, 2);
-            // The one shared generator, so objects built in the same tick get different first
-            // attack delays.
-            Random ran = RandomFunctions.Random;
-            // Starting the attack timer at a random value in [0,1) keeps a group spawned together
-            // from all striking on the same frame.
-            attackTimer = (float)ran.NextDouble();
+            // Starting the attack timer at a random value in [0,1) from the one shared generator
+            // keeps a group spawned together from all striking on the same frame.
+            attackTimer = (float)RandomFunctions.Random.NextDouble();
 
             LoadFrameSequences(framesWd, framesHgt);
         }
@@ -137,12 +134,12 @@ namespace TiledLib
                 // snap onto the tile and drop the node.
                 if (Math.Abs(Vector2.Distance(enemyPos, Target)) > speed * modifierMovespeed * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f))
                 {
-                    Vector2 directionOfJerkbag = Target - enemyPos;
-                    directionOfJerkbag.Normalize();
+                    Vector2 moveDirection = Target - enemyPos;
+                    moveDirection.Normalize();
                     // At speed 0.3 and a 16 ms frame the step is 0.3 * 0.016 = 0.0048 pixels, so
                     // speed is in pixels per second.
-                    animatedSprite.Position = new Vector2(animatedSprite.Position.X + directionOfJerkbag.X * (speed * modifierMovespeed) * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f),
-                        animatedSprite.Position.Y + directionOfJerkbag.Y * (speed * modifierMovespeed) * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f));
+                    animatedSprite.Position = new Vector2(animatedSprite.Position.X + moveDirection.X * (speed * modifierMovespeed) * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f),
+                        animatedSprite.Position.Y + moveDirection.Y * (speed * modifierMovespeed) * (gameTime.ElapsedGameTime.Milliseconds / 1000.0f));
                     return;
                 }
                 animatedSprite.Position = Target;
@@ -157,10 +154,10 @@ namespace TiledLib
             float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
             // The heading comes from the two patrol ends, not from the current position, so it
             // never bends toward a point off the line.
-            Vector2 directionOfJerkbag = marchingPoint - startPoint;
-            directionOfJerkbag.Normalize();
-            animatedSprite.Position = new Vector2(animatedSprite.Position.X + directionOfJerkbag.X *(speed*modifierMovespeed) * elapsed,
-                animatedSprite.Position.Y + directionOfJerkbag.Y * (speed* modifierMovespeed) * elapsed);
+            Vector2 moveDirection = marchingPoint - startPoint;
+            moveDirection.Normalize();
+            animatedSprite.Position = new Vector2(animatedSprite.Position.X + moveDirection.X *(speed*modifierMovespeed) * elapsed,
+                animatedSprite.Position.Y + moveDirection.Y * (speed* modifierMovespeed) * elapsed);
             // The turn threshold is twice a full-speed step, so the object flips before it can
             // pass marchingPoint, even when slowed.
             if(Vector2.Distance(marchingPoint,animatedSprite.Position) < (speed*2 ) * elapsed)
@@ -181,7 +178,7 @@ namespace TiledLib
         private void LoadFrameSequences(int w, int h)
         {
             //// add all of our animations
-            animatedSprite.FrameSequences["default"].FramesPerSecond = 5;
+            animatedSprite.FrameSequences[AnimatedSprite.DEFAULT_KEY].FramesPerSecond = 5;
             // Row 0 of the sheet is the default walk, row 1 is ATTACK and row 2 is DAMAGED, each
             // three frames long.
             animatedSprite.AddFrameSequence("ATTACK", new FrameAnimationSequence(3, w, h, 0, h));
@@ -200,7 +197,7 @@ namespace TiledLib
             {
                 if (animatedSprite.CurrentFrameSequence.CurrentFrame == 2)
                 {
-                    animatedSprite.CurrentFrameSequenceName = "default";
+                    animatedSprite.CurrentFrameSequenceName = AnimatedSprite.DEFAULT_KEY;
                 }
 
             }
@@ -219,7 +216,7 @@ namespace TiledLib
             // With nothing closer than 1000, destination ends as (0,0) and withinAttackDistance
             // stays false.
             float bestDistanceToBadGuy = 1000;
-            Vector2 AIpreferd_direction = new Vector2(0, 0);
+            Vector2 closestPosition = new Vector2(0, 0);
             Vector2 spritePosition = new Vector2(x, y);
             foreach (GameObject go in enemies)
             {
@@ -229,7 +226,7 @@ namespace TiledLib
                     float distanceToBadGuy = Vector2.Distance(badPosition, spritePosition);
                     if (distanceToBadGuy < bestDistanceToBadGuy)
                     {
-                        AIpreferd_direction = badPosition;
+                        closestPosition = badPosition;
                         bestDistanceToBadGuy = distanceToBadGuy;
                         target = go;
                         targetPlayer = false;
@@ -249,7 +246,7 @@ namespace TiledLib
                         float distanceToBadGuy = Vector2.Distance(badPosition, new Vector2(x, y));
                         if (distanceToBadGuy < bestDistanceToBadGuy)
                         {
-                            AIpreferd_direction = badPosition;
+                            closestPosition = badPosition;
                             bestDistanceToBadGuy = distanceToBadGuy;
                             // target is not reset here, so when a player wins it still points at
                             // the last enemy chosen, or at an older target.
@@ -264,7 +261,7 @@ namespace TiledLib
                 withinAttackDistance = true;
             }
             else withinAttackDistance = false;
-            destination = AIpreferd_direction;
+            destination = closestPosition;
             return;
         }
 

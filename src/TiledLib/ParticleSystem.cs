@@ -361,10 +361,10 @@ namespace TiledLib
                     {
                         // Draw the particle using the spritebatch
                         // Fade when it gets close to the end, to avoid a "pop"
-                        float yep = (p.TimeSinceStart / p.Lifetime);
+                        float lifeFraction = (p.TimeSinceStart / p.Lifetime);
                         // Parabolic fade: t = 0.5 gives 1, t = 0.25 gives 0.75, and t = 0 or 1
                         // gives 0. Past the lifetime it is negative, so it is clamped below.
-                        float alpha = 4 * yep * (1 - yep);
+                        float alpha = 4 * lifeFraction * (1 - lifeFraction);
                         if (alpha < 0)
                         {
                             alpha = 0;
@@ -372,10 +372,9 @@ namespace TiledLib
 
                         Color c = Color.White;
                         c = c * alpha;
-                        float whaha = p.Scale;
 
                         batch.Draw(texture, p.Position + offset, null, c, p.Rotation, origin,
-                           whaha, SpriteEffects.None, 0);
+                           p.Scale, SpriteEffects.None, 0);
                     }
                 }
 

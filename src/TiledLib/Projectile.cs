@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using TiledLib;
 
 namespace TiledLib
 {
@@ -50,8 +49,8 @@ namespace TiledLib
             this.texture = text;
             // The texture is a horizontal strip of four frames; a 128-pixel-wide texture gives
             // 32-pixel frames.
-            this.aSprite = new AnimatedSprite(text, (int)text.Width / 4, text.Height, 4);
-            this.aSprite.FrameSequences["default"].FramesPerSecond = 5;
+            this.aSprite = new AnimatedSprite(text, text.Width / 4, text.Height, 4);
+            this.aSprite.FrameSequences[AnimatedSprite.DEFAULT_KEY].FramesPerSecond = 5;
             this.aSprite.Position = new Vector2(pX, pY);
             this.aSprite.IsAnimating = true;
 

@@ -57,10 +57,7 @@ namespace TiledLib
             if (TimeTillExplosion < 0.0f)
             {
                 // Time to make the particles
-                Vector2 pos = Vector2.Zero;
-                pos.X = Where.X;
-                pos.Y = Where.Y;
-                AddParticles(pos);
+                AddParticles(Where);
 
                 // Wait until we need to make more particles
                 TimeTillExplosion = TimeBetweenExplosions;
