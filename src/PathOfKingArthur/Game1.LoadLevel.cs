@@ -229,7 +229,7 @@ namespace PathOfKingArthur
                     if (mc.Alive == false)
                     {
                         mc.Alive=true;
-                        mc.animatedSprite.CurrentFrameSequenceName = "default";
+                        mc.animatedSprite.CurrentFrameSequenceName = TiledLib.AnimatedSprite.DEFAULT_KEY;
                     }
                     mc.HitPoints = mc.StartHitPoints;
                     mc.PushBack = false;

@@ -268,7 +268,7 @@ namespace PathOfKingArthur
         /// </summary>
         public void LoadFrameSequences(int w, int h)
         {
-            animatedSprite.FrameSequences["default"].FramesPerSecond = 8;
+            animatedSprite.FrameSequences[AnimatedSprite.DEFAULT_KEY].FramesPerSecond = 8;
             animatedSprite.AddFrameSequence("ATTACK", new FrameAnimationSequence(3, w, h, 0, h));
             animatedSprite.FrameSequences["ATTACK"].FramesPerSecond = 3;
             animatedSprite.AddFrameSequence("DAMAGED", new FrameAnimationSequence(3, w, h, 0, h * 2));
@@ -477,9 +477,8 @@ namespace PathOfKingArthur
             {
 
 
-                Vector2 temp = newGamePadState.ThumbSticks.Left + Vector2.Zero;
                 // Stick Y is positive upward while screen Y grows downward, hence the negation.
-                Motion = new Vector2(temp.X, -temp.Y);
+                Motion = new Vector2(newGamePadState.ThumbSticks.Left.X, -newGamePadState.ThumbSticks.Left.Y);
                 if (Motion == Vector2.Zero)
                 {
                     // The D-pad is read only when the stick is exactly centred.
@@ -570,7 +569,7 @@ namespace PathOfKingArthur
             {
                 // When idle, the walk cycle rests on frame 0. ATTACK and DAMAGED keep animating so
                 // they can finish.
-                if (this.animatedSprite.CurrentFrameSequenceName == "default")
+                if (this.animatedSprite.CurrentFrameSequenceName == AnimatedSprite.DEFAULT_KEY)
                 {
                     this.animatedSprite.CurrentFrameSequence.CurrentFrame = 0;
                     this.animatedSprite.IsAnimating = false;
@@ -597,7 +596,7 @@ namespace PathOfKingArthur
             // ATTACK and DAMAGED play until they reach frame 1, then fall back to "default".
             if ((this.animatedSprite.CurrentFrameSequenceName == "ATTACK" || this.animatedSprite.CurrentFrameSequenceName == "DAMAGED") && (this.animatedSprite.CurrentFrameSequence.CurrentFrame == 1))
             {
-                this.animatedSprite.CurrentFrameSequenceName = "default";
+                this.animatedSprite.CurrentFrameSequenceName = AnimatedSprite.DEFAULT_KEY;
             }
             else if (this.animatedSprite.CurrentFrameSequenceName == "ATTACK" || this.animatedSprite.CurrentFrameSequenceName == "DAMAGED")
             {
@@ -697,7 +696,7 @@ namespace PathOfKingArthur
         public Vector2 GetDirectionFromLeftStick()
         {
             Vector2 direction;
-            if (newGamePadState.ThumbSticks.Left + Vector2.Zero != Vector2.Zero)
+            if (newGamePadState.ThumbSticks.Left != Vector2.Zero)
             {
 
                 // A stick length of 0.4 or less counts as dead zone, and the stored

@@ -141,9 +141,6 @@ namespace PathOfKingArthur
             Data.fairy = saveGameData.fairy;
             Data.fisherking = saveGameData.fisherking;
             Data.Galahad = saveGameData.Galahad;
-            Data.fairy = saveGameData.fairy;
-            Data.fisherking = saveGameData.fisherking;
-            Data.Galahad = saveGameData.Galahad;
             Data.Gawain = saveGameData.Gawain;
             Data.hornedhelmet = saveGameData.hornedhelmet;
             Data.Kay = saveGameData.Kay;
@@ -231,9 +228,6 @@ namespace PathOfKingArthur
             Data.fairy = saveGameData.fairy;
             Data.fisherking = saveGameData.fisherking;
             Data.Galahad = saveGameData.Galahad;
-            Data.fairy = saveGameData.fairy;
-            Data.fisherking = saveGameData.fisherking;
-            Data.Galahad = saveGameData.Galahad;
             Data.Gawain = saveGameData.Gawain;
             Data.hornedhelmet = saveGameData.hornedhelmet;
             Data.Kay = saveGameData.Kay;
@@ -260,10 +254,9 @@ namespace PathOfKingArthur
 
             // Close the wait handle.
             result2.AsyncWaitHandle.Close();
-            string saveFile = filename;
             // Create empties an existing file, so a shorter new record leaves no old bytes after
             // the XML.
-            Stream stream = container.OpenFile(saveFile, FileMode.Create);
+            Stream stream = container.OpenFile(filename, FileMode.Create);
             XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
             serializer.Serialize(stream, Data);
             stream.Close();
