@@ -81,11 +81,11 @@ namespace PathOfKingArthur
                 {
                     // Builds a new list in one pass. Every troop with the picked name is either
                     // inserted at the destination (if the destination is above it) or appended
-                    // (counted in num). The other troops before the destination are inserted at
-                    // i-num to fill the gaps left by the moved ones.
+                    // (counted in movedCount). The other troops before the destination are
+                    // inserted at i-movedCount to fill the gaps left by the moved ones.
                     string name = playersArmy[changeAllyOrderMenu.SelectedIndex].name;
                     List<TiledLib.GameObject> newPlayersArmy = new List<TiledLib.GameObject>();
-                    int num = 0;
+                    int movedCount = 0;
                     for (int i = 0; i < playersArmy.Count; i++)
                     {
                         if (name == playersArmy[i].name)
@@ -98,13 +98,13 @@ namespace PathOfKingArthur
                             else
                             {
                                 newPlayersArmy.Add(playersArmy[i]);
-                                num += 1;
+                                movedCount += 1;
                             }
                         }
                         else{
                             if (changeAllyOrderMenu.SelectedItem > i)
                             {
-                                newPlayersArmy.Insert(i-num, playersArmy[i]);
+                                newPlayersArmy.Insert(i-movedCount, playersArmy[i]);
                             }
                             else{
                                 newPlayersArmy.Add(playersArmy[i]);

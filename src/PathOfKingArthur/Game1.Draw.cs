@@ -24,24 +24,24 @@ namespace PathOfKingArthur
         private void createProjectiles( int numberObjectToCreate, Vector2  position, Vector2 dir, float distance, float speed, float angleBetween, bool corpsePart, String name, int damage)
         {
             //comp angle between them
-            float angleBetween1 = 360 / numberObjectToCreate;
-            float startAngerOffset = -1 * angleBetween1;
+            float angleStep = 360 / numberObjectToCreate;
+            float startAngleOffset = -1 * angleStep;
             // Corpse parts spray evenly around a full circle, ignoring angleBetween. For example,
             // 4 parts give 90-degree steps starting at -90: -90, 0, 90, 180.
             if (corpsePart)
             {
-                angleBetween1 = 360 / numberObjectToCreate;
-                startAngerOffset = -1 * angleBetween1;
+                angleStep = 360 / numberObjectToCreate;
+                startAngleOffset = -1 * angleStep;
             }
             else
             {
                 // Any other attack fans out symmetrically around dir, with angleBetween degrees
                 // between neighbours.
-                angleBetween1 = angleBetween;
+                angleStep = angleBetween;
                 // A single projectile gets no offset, so it flies exactly along dir.
                 if (numberObjectToCreate == 1)
                 {
-                    startAngerOffset = 0f;
+                    startAngleOffset = 0f;
                 }
                 else
                 {
@@ -52,21 +52,21 @@ namespace PathOfKingArthur
                     // -15, giving -15, -5, 5, 15.
                     if ((numberObjectToCreate % 2) == 0)
                     {
-                        halfIncrement = angleBetween1 / 2f;
+                        halfIncrement = angleStep / 2f;
 
                     }
 
                     // The (n - 1) / 2 part is integer division. With 3 projectiles at 10 degrees,
                     // the start is -10, giving -10, 0, 10. With an even n, the half step above
                     // makes up the rest.
-                    startAngerOffset = -(((numberObjectToCreate - 1) / 2) * angleBetween1) - halfIncrement;
+                    startAngleOffset = -(((numberObjectToCreate - 1) / 2) * angleStep) - halfIncrement;
                 }
             }
             //angle comp, basically assigns direction!
             float angle = MathHelper.ToRadians(90) + (float)Math.Atan2(dir.Y, dir.X);// angle in rad
             // The offsets are kept in degrees and converted here, so each step in the loop adds
             // plain degrees.
-            float anglerad = MathHelper.ToRadians(startAngerOffset) + angle;
+            float anglerad = MathHelper.ToRadians(startAngleOffset) + angle;
 
             // Lifetime is derived from range. For example, distance 200 at speed 4 gives a time of
             // 50.
@@ -76,29 +76,29 @@ namespace PathOfKingArthur
             // previous projectile.
             while (numberObjectToCreate > 0)
             {
-                Vector2 dir2 = Vector2.Zero;
+                Vector2 projectileDirection = Vector2.Zero;
                 // X = sin and Y = -cos turns 0 radians into "up" (negative Y on screen). That is
                 // why 90 degrees was added to the atan2 angle above.
-                dir2.X = (float)Math.Sin(anglerad);
-                dir2.Y = (float)Math.Cos(anglerad) * -1;
-                dir2.Normalize();
+                projectileDirection.X = (float)Math.Sin(anglerad);
+                projectileDirection.Y = (float)Math.Cos(anglerad) * -1;
+                projectileDirection.Normalize();
                 if (corpsePart)
                 {
                     // Corpse parts always use the corpse-part image, whatever name is passed.
-                    enemyAttackObjects.Add(new TiledLib.AttackObject(position.X, position.Y, weaponCorpsePartTextureRegion, dir2, distance, time, speed, damage));
+                    enemyAttackObjects.Add(new TiledLib.AttackObject(position.X, position.Y, weaponCorpsePartTextureRegion, projectileDirection, distance, time, speed, damage));
 
                 }
                 else
                 {
                     // Every projectile is added to the enemy list, so these are drawn and handled
                     // as enemy attacks.
-                    enemyAttackObjects.Add(new TiledLib.AttackObject(position.X, position.Y, getAttackTextureFromName(name), dir2, distance, time, speed, damage));
+                    enemyAttackObjects.Add(new TiledLib.AttackObject(position.X, position.Y, getAttackTextureFromName(name), projectileDirection, distance, time, speed, damage));
                 }
 
                 // The step is added to the running offset in degrees, and the radian angle is
                 // rebuilt from it for the next projectile.
-                startAngerOffset += angleBetween1;
-                anglerad = MathHelper.ToRadians(startAngerOffset) + angle;
+                startAngleOffset += angleStep;
+                anglerad = MathHelper.ToRadians(startAngleOffset) + angle;
                 numberObjectToCreate -= 1;
             }
 
@@ -527,8 +527,8 @@ namespace PathOfKingArthur
                     {
                         // Each row is 40 pixels below the previous one, matching the 40 per entry
                         // added to the panel height.
-                        AnimatedSprite drawableob = getEnemySpriteFromName(enemy.Key);
-                        drawableob.Draw(spriteBatch, new Vector2(mapOffSetX + 600, mapOffSetY + 150 + (j * 40)));
+                        AnimatedSprite enemySprite = getEnemySpriteFromName(enemy.Key);
+                        enemySprite.Draw(spriteBatch, new Vector2(mapOffSetX + 600, mapOffSetY + 150 + (j * 40)));
 
                         spriteBatch.DrawString(font, enemy.Value.ToString(), new Vector2(mapOffSetX + 650, mapOffSetY + 150 + (j * 40)), Color.Black);
                         j += 1;// this is not pretty, or good code practice...
@@ -561,7 +561,7 @@ namespace PathOfKingArthur
                 // Units that are both alive and spawned are counted as alive and get a health bar.
                 // Unspawned ones count as coming. Spawned dead units are in neither count.
                 int livingPlayerAllyCounter = 0;
-                int myLvingAlyCount = 0;
+                int comingAllyCounter = 0;
                 foreach (GameObject player in playersArmy)
                 {
                     if (player.Alive == true && player.spawned == true)
@@ -573,44 +573,44 @@ namespace PathOfKingArthur
                     }
                     else if(player.spawned == false)
                     {
-                        myLvingAlyCount += 1;
+                        comingAllyCounter += 1;
                     }
                 }
 
                 // Troops still in the queue count as coming, on top of the ones not yet spawned.
-                myLvingAlyCount += queuedAllies.Count;
+                comingAllyCounter += queuedAllies.Count;
 
-                int livingEnemyAllyCounter = 0;
-                int myLvingEnCount = 0;
+                int livingEnemyCounter = 0;
+                int comingEnemyCounter = 0;
                 foreach (GameObject enemy in enemies)
                 {
                     if (enemy.Alive == true && enemy.spawned == true)
                     {
                         spriteBatch.Draw(dummyTexture, enemy.animatedSprite.Position + new Vector2(mapOffSetX, mapOffSetY) + new Vector2(0, -2), enemy.hpBar, Color.White);
-                        livingEnemyAllyCounter += 1;
+                        livingEnemyCounter += 1;
                     }
                     else if (enemy.spawned == false)
                     {
-                        myLvingEnCount += 1;
+                        comingEnemyCounter += 1;
                     }
                 }
-                myLvingEnCount += queuedEnemies.Count;
+                comingEnemyCounter += queuedEnemies.Count;
 
                 spriteBatch.DrawString(font, "Alive: " + livingPlayerAllyCounter.ToString(), new Vector2(270, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                 spriteBatch.Draw(goodGuy, new Vector2(230, 40), Color.White);
 
-                spriteBatch.DrawString(font, "Coming: " + myLvingAlyCount.ToString(), new Vector2(470, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(font, "Coming: " + comingAllyCounter.ToString(), new Vector2(470, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                 spriteBatch.Draw(goodGuy, new Vector2(430, 40) + new Vector2(0,-2), Color.White);
 
-                spriteBatch.DrawString(font, "Alive: " + livingEnemyAllyCounter.ToString(), new Vector2(670, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(font, "Alive: " + livingEnemyCounter.ToString(), new Vector2(670, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                 spriteBatch.Draw(badGuy, new Vector2(630, 40) + new Vector2(0, -2), Color.White);
 
-                spriteBatch.DrawString(font, "Coming: " + myLvingEnCount.ToString(), new Vector2(870, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(font, "Coming: " + comingEnemyCounter.ToString(), new Vector2(870, 50), Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                 spriteBatch.Draw(badGuy, new Vector2(830, 40), Color.White);
 
                 // determine the pause time in the AI base on the number of enemies and friendly players alive
                 // does not take into account how long the players have been alive 
-                int aliveCharacterCount = livingPlayerAllyCounter + livingEnemyAllyCounter;
+                int aliveCharacterCount = livingPlayerAllyCounter + livingEnemyCounter;
 
                 // The AI delay grows only beyond 10 living units in total. For example, 20 alive
                 // gives 0.25 + 10 * 0.0225 = 0.475 seconds.

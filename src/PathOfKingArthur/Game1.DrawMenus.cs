@@ -293,14 +293,14 @@ namespace PathOfKingArthur
 			}
 
 
-			// Sticker holds the position of the current item in GameObjects. It is compared with
+			// itemIndex holds the position of the current item in GameObjects. It is compared with
 			// SelectedItem, so it must be incremented for every item, selected or not.
-			int Sticker = 0;
+			int itemIndex = 0;
 
 
 			foreach (ShopMenuItem item in shopMenu.GameObjects)
 			{
-				if (Sticker == shopMenu.SelectedItem)
+				if (itemIndex == shopMenu.SelectedItem)
 				{
 					// This draws the orange bubble thing behind the animated sprite.
 					spriteBatch.Draw(dummyTexture, (item.animatedSprite.Position - new Vector2(5, 5)), new Rectangle(0, 0, 40, 40), Color.White);
@@ -478,7 +478,7 @@ namespace PathOfKingArthur
 				// Every item's sprite is drawn, not only the selected one. For the selected item,
 				// the highlight square is drawn first so that it sits behind the sprite.
 				item.animatedSprite.Draw(spriteBatch, item.animatedSprite.Position);
-				Sticker++;
+				itemIndex++;
 
 			}
 
@@ -528,14 +528,14 @@ namespace PathOfKingArthur
 			Vector2 dialoguePosition = new Vector2(100, 50) + new Vector2(mapOffSetX, mapOffSetY);
 			spriteBatch.Draw(borderTextureRegion, dialoguePosition, Color.White);
 
-			int Sticker = 0;
+			int itemIndex = 0;
 
 			// The "\n" splits the heading over two lines.
 			spriteBatch.DrawString(font, "Monster \nGlossary", new Vector2(mapOffSetX + 539, mapOffSetY + 170), Color.Red);
 
 			foreach (ShopMenuItem item in monsterMenu.GameObjects)
 			{
-				if (Sticker == monsterMenu.SelectedItem)
+				if (itemIndex == monsterMenu.SelectedItem)
 				{
 					// This draws the orange bubble thing behind the animated sprite.
 					spriteBatch.Draw(dummyTexture, (item.animatedSprite.Position - new Vector2(5, 5)), new Rectangle(0, 0, 40, 40), Color.White);
@@ -554,7 +554,7 @@ namespace PathOfKingArthur
 				}
 
 				item.animatedSprite.Draw(spriteBatch, item.animatedSprite.Position);
-				Sticker++;
+				itemIndex++;
 
 			}
 

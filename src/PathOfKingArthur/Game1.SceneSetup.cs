@@ -396,7 +396,7 @@ namespace PathOfKingArthur
         /// </summary>
         public void createAlly(int cost, string selectedAlly, bool battlePiece, float spawnTimer, int money, int indexOfPlacement)
         {
-            GameObject ghost = null;
+            GameObject newAlly = null;
             bool ally = false;
             Vector2 position = setAllyPosition(battlePiece, false);
             Vector2 position2 = setAllyPosition(battlePiece, true);
@@ -410,196 +410,196 @@ namespace PathOfKingArthur
             // cannot afford, falls through to the generic "hero" object at the end.
             if (selectedAlly == "angel" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyAngelTextureRegion, 4, 3, "angel", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, ONE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Gift from up high. Gives Arthur AOE when angel attacks";
+                newAlly = new GameObject((int)x, (int)y, allyAngelTextureRegion, 4, 3, "angel", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, ONE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Gift from up high. Gives Arthur AOE when angel attacks";
                 ally = true;
-                ghost.charging = true;
+                newAlly.charging = true;
             }
             else if (selectedAlly == "archer" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyArcherTextureRegion, 4, 3, "archer", ONE_HP, THREE_DAMAGE, ALLY_HIGH_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Back line troop";
+                newAlly = new GameObject((int)x, (int)y, allyArcherTextureRegion, 4, 3, "archer", ONE_HP, THREE_DAMAGE, ALLY_HIGH_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Back line troop";
                 ally = true;
             }
             else if (selectedAlly == "cat" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyCatTextureRegion, 4, 3, "cat", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FOUR_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Simply a cute cat";
+                newAlly = new GameObject((int)x, (int)y, allyCatTextureRegion, 4, 3, "cat", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FOUR_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Simply a cute cat";
                 ally = true;
             }
             else if (selectedAlly == "catapult" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyCatapultTextureRegion, 4, 3, "catapult", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, ONE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Deadly from a distance.";
+                newAlly = new GameObject((int)x, (int)y, allyCatapultTextureRegion, 4, 3, "catapult", ONE_HP, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, ONE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Deadly from a distance.";
                 ally = true;
             }
             else if (selectedAlly == "dog" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyDogTextureRegion, 4, 3, "dog", TWO_HP * 2, ONE_DAMAGE, ALLY_HIGH_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Loyal hound. Charges";
+                newAlly = new GameObject((int)x, (int)y, allyDogTextureRegion, 4, 3, "dog", TWO_HP * 2, ONE_DAMAGE, ALLY_HIGH_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Loyal hound. Charges";
                 ally = true;
-                ghost.charging = true;
+                newAlly.charging = true;
             }
             else if (selectedAlly == "druid" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyDruidTextureRegion, 4, 3, "druid", ONE_HP, TWO_DAMAGE, ALLY_LOW_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Nature's healers. Heals all troops";
+                newAlly = new GameObject((int)x, (int)y, allyDruidTextureRegion, 4, 3, "druid", ONE_HP, TWO_DAMAGE, ALLY_LOW_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Nature's healers. Heals all troops";
                 ally = true;
-                ghost.fireImmune = true;
+                newAlly.fireImmune = true;
             }
             else if (selectedAlly == "fairy" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyFairyTextureRegion, 4, 3, "fairy", ONE_HP, ONE_DAMAGE, ALLY_LOW_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, FOUR_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Citizen of Avalon. Gives Arthur slowing attack when it attacks";
+                newAlly = new GameObject((int)x, (int)y, allyFairyTextureRegion, 4, 3, "fairy", ONE_HP, ONE_DAMAGE, ALLY_LOW_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, FOUR_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Citizen of Avalon. Gives Arthur slowing attack when it attacks";
                 ally = true;
-                ghost.fireImmune = true;
+                newAlly.fireImmune = true;
             }
             else if (selectedAlly == "fisherking" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyFisherKingTextureRegion, 4, 3, "fisherking", FOUR_HP * 2, THREE_DAMAGE, 1, TWO_RANGE, TWO_RANGE, false, 0, TWO_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Wounded, noble king. Slows multiple targets";
+                newAlly = new GameObject((int)x, (int)y, allyFisherKingTextureRegion, 4, 3, "fisherking", FOUR_HP * 2, THREE_DAMAGE, 1, TWO_RANGE, TWO_RANGE, false, 0, TWO_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Wounded, noble king. Slows multiple targets";
                 ally = true;
             }
             else if (selectedAlly == "hornedhelmet" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyHornedHelmetTextureRegion, 4, 3, "hornedhelmet", FOUR_HP * 2, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, TWO_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Tough, sturdy troop.";
+                newAlly = new GameObject((int)x, (int)y, allyHornedHelmetTextureRegion, 4, 3, "hornedhelmet", FOUR_HP * 2, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, TWO_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Tough, sturdy troop.";
                 ally = true;
             }
             else if (selectedAlly == "mountedknight" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyMountedKnightTextureRegion, 4, 3, "mountedknight", FOUR_HP * 2, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyMountedKnightTextureRegion, 4, 3, "mountedknight", FOUR_HP * 2, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.charging = true;
-                ghost.Description = "Assault unit! Charges.";
+                newAlly.charging = true;
+                newAlly.Description = "Assault unit! Charges.";
             }
             else if (selectedAlly == "nurse" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyNurseTextureRegion, 4, 3, "nurse", ONE_HP, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Medic! Heals weakest unit.";
+                newAlly = new GameObject((int)x, (int)y, allyNurseTextureRegion, 4, 3, "nurse", ONE_HP, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Medic! Heals weakest unit.";
                 ally = true;
             }
             else if (selectedAlly == "princess" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyPrincessTextureRegion, 4, 3, "princess", TWO_HP, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, THREE_RANGE, FIVE_RANGE, false, 0, FOUR_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Ruler of Avalon. Slows multiple targets.";
+                newAlly = new GameObject((int)x, (int)y, allyPrincessTextureRegion, 4, 3, "princess", TWO_HP, THREE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, THREE_RANGE, FIVE_RANGE, false, 0, FOUR_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Ruler of Avalon. Slows multiple targets.";
                 ally = true;
             }
             else if (selectedAlly == "queen" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyQueenTextureRegion, 4, 3, "queen", TWO_HP, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Queen of Camelot. Area of Effect damage";
+                newAlly = new GameObject((int)x, (int)y, allyQueenTextureRegion, 4, 3, "queen", TWO_HP, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FIVE_RANGE, FIVE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Queen of Camelot. Area of Effect damage";
                 ally = true;
             }
             else if (selectedAlly == "soldier" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allySoldierTextureRegion, 4, 3, "soldier", THREE_HP * 2, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Basic front line soldier";
+                newAlly = new GameObject((int)x, (int)y, allySoldierTextureRegion, 4, 3, "soldier", THREE_HP * 2, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Basic front line soldier";
                 ally = true;
             }
             else if (selectedAlly == "trainer" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyTrainerTextureRegion, 4, 3, "trainer", FOUR_HP * 2, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FOUR_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Inspires your troops to move faster!";
+                newAlly = new GameObject((int)x, (int)y, allyTrainerTextureRegion, 4, 3, "trainer", FOUR_HP * 2, ONE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FOUR_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Inspires your troops to move faster!";
                 ally = true;
             }
             else if (selectedAlly == "warlock" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyWarlockTextureRegion, 4, 3, "warlock", TWO_HP, TWO_DAMAGE, ALLY_HIGH_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Zap! Shockingly slows";
+                newAlly = new GameObject((int)x, (int)y, allyWarlockTextureRegion, 4, 3, "warlock", TWO_HP, TWO_DAMAGE, ALLY_HIGH_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Zap! Shockingly slows";
                 ally = true;
             }
             else if (selectedAlly == "Ywain" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyYwainTextureRegion, 4, 3, "Ywain", TWO_HP, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Strong Knight of the Round Table";
+                newAlly = new GameObject((int)x, (int)y, allyYwainTextureRegion, 4, 3, "Ywain", TWO_HP, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Strong Knight of the Round Table";
                 ally = true;
             }
             else if (selectedAlly == "Percival" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyPercivalTextureRegion, 4, 3, "Percival", FIVE_HP * 2, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyPercivalTextureRegion, 4, 3, "Percival", FIVE_HP * 2, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.Description = "Most Inspiring Knight of the Round Table. Boosts speeds";
+                newAlly.Description = "Most Inspiring Knight of the Round Table. Boosts speeds";
             }
             else if (selectedAlly == "Merlin" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyMerlinTextureRegion, 4, 3, "Merlin", TWO_HP, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, TWO_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyMerlinTextureRegion, 4, 3, "Merlin", TWO_HP, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 0, TWO_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.fireImmune = true;
-                ghost.Description = "Strongest mage in the land. Fire Immune and Slows";
+                newAlly.fireImmune = true;
+                newAlly.Description = "Strongest mage in the land. Fire Immune and Slows";
             }
             else if (selectedAlly == "Lancelot" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyLancelotTextureRegion, 4, 3, "Lancelot", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyLancelotTextureRegion, 4, 3, "Lancelot", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.Description = "Strongest Knight of the Round Table. Area of effect damage";
+                newAlly.Description = "Strongest Knight of the Round Table. Area of effect damage";
             }
             else if (selectedAlly == "Kay" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyKayTextureRegion, 4, 3, "Kay", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyKayTextureRegion, 4, 3, "Kay", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.charging = true;
-                ghost.Description = "Knight of the Round Table. Charges";
+                newAlly.charging = true;
+                newAlly.Description = "Knight of the Round Table. Charges";
             }
             else if (selectedAlly == "Gawain" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyGawainTextureRegion, 4, 3, "Gawain", FIVE_HP * 2, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyGawainTextureRegion, 4, 3, "Gawain", FIVE_HP * 2, FOUR_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, FIVE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.charging = true;
-                ghost.Description = "Knight of the Round Table. Charges";
+                newAlly.charging = true;
+                newAlly.Description = "Knight of the Round Table. Charges";
             }
             else if (selectedAlly == "Galahad" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyGalahadTextureRegion, 4, 3, "Galahad", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
+                newAlly = new GameObject((int)x, (int)y, allyGalahadTextureRegion, 4, 3, "Galahad", FIVE_HP * 2, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
                 ally = true;
-                ghost.fireImmune = true;
-                ghost.Description = "Noblest Knight of the Round Table. Fire Immune";
+                newAlly.fireImmune = true;
+                newAlly.Description = "Noblest Knight of the Round Table. Fire Immune";
             }
             else if (selectedAlly == "Bors" && money >= cost)
             {
-                ghost = new GameObject((int)x, (int)y, allyBorsTextureRegion, 4, 3, "Bors", FIVE_HP * 2, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "Strong Knight of the Round Table";
+                newAlly = new GameObject((int)x, (int)y, allyBorsTextureRegion, 4, 3, "Bors", FIVE_HP * 2, TWO_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "Strong Knight of the Round Table";
                 ally = true;
             }
             else
             {
-                ghost = new GameObject((int)x, (int)y, allyBorsTextureRegion, 4, 3, "hero", FOUR_DAMAGE, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
-                ghost.detectionDistance = 100;
-                ghost.Description = "";
+                newAlly = new GameObject((int)x, (int)y, allyBorsTextureRegion, 4, 3, "hero", FOUR_DAMAGE, FIVE_DAMAGE, ALLY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 0, THREE_SPEED);
+                newAlly.detectionDistance = 100;
+                newAlly.Description = "";
                 ally = true;
             }
 
             // The cost is taken here whichever branch built the object.
-            ghost.battlePiece = battlePiece;
-            ghost.spawnTimer = spawnTimer;
-            ghost.marchingPoint = new Vector2(farthestX, farthestY);
+            newAlly.battlePiece = battlePiece;
+            newAlly.spawnTimer = spawnTimer;
+            newAlly.marchingPoint = new Vector2(farthestX, farthestY);
             players[0].money -= cost;
             // New troops start unspawned and appear only once their spawn timer has run out.
-            ghost.spawned = false;
+            newAlly.spawned = false;
             
             if (ally)
             {
@@ -612,11 +612,11 @@ namespace PathOfKingArthur
 
                 if (indexOfPlacement == -1)
                 {
-                    playersArmy.Add(ghost);
+                    playersArmy.Add(newAlly);
                 }
                 else
                 {
-                    playersArmy.Insert(indexOfPlacement, ghost);
+                    playersArmy.Insert(indexOfPlacement, newAlly);
                 }                
             }
         }
@@ -640,166 +640,166 @@ namespace PathOfKingArthur
             float farthestX = position2.X;
             float farthestY = position2.Y;
 
-            GameObject boss = null;
+            GameObject newEnemy = null;
             
             if (name == "bear")
             {
-               boss = new GameObject((int)x, (int)y, enemyBearTextureRegion, 4, 3, "bear", TWO_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 6, TWO_SPEED);
-               boss.xp = 30;
-               boss.ExplodingCorpse = true;
-               boss.numberOfProjectiles = 4;
+               newEnemy = new GameObject((int)x, (int)y, enemyBearTextureRegion, 4, 3, "bear", TWO_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 6, TWO_SPEED);
+               newEnemy.xp = 30;
+               newEnemy.ExplodingCorpse = true;
+               newEnemy.numberOfProjectiles = 4;
             }
             else if (name == "bull")
             {
-                boss = new GameObject((int)x, (int)y, enemyBullTextureRegion, 4, 3, "bull", FIVE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, TWO_RANGE, TWO_RANGE, false, 8, THREE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 2;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyBullTextureRegion, 4, 3, "bull", FIVE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, TWO_RANGE, TWO_RANGE, false, 8, THREE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 2;
+                newEnemy.charging = true;
             }
             else if (name == "bunny")
             {
-                boss = new GameObject((int)x, (int)y, enemyBunnyTextureRegion, 4, 3, "bunny", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 6, FOUR_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyBunnyTextureRegion, 4, 3, "bunny", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 6, FOUR_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "corpse")
             {
-                boss = new GameObject((int)x, (int)y, enemyCorpseTextureRegion, 4, 3, "corpse", TWO_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 15, TWO_SPEED);
-                boss.xp = 30;
-                boss.ExplodingCorpse = true;
-                boss.numberOfProjectiles = 6;
+                newEnemy = new GameObject((int)x, (int)y, enemyCorpseTextureRegion, 4, 3, "corpse", TWO_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 15, TWO_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.ExplodingCorpse = true;
+                newEnemy.numberOfProjectiles = 6;
             }
             else if (name == "demon")
             {
-                boss = new GameObject((int)x, (int)y, enemyDemonTextureRegion, 4, 3, "demon", THREE_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, TWO_RANGE, TWO_RANGE, false, 20, FOUR_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 3;
+                newEnemy = new GameObject((int)x, (int)y, enemyDemonTextureRegion, 4, 3, "demon", THREE_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, TWO_RANGE, TWO_RANGE, false, 20, FOUR_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 3;
             }
             else if (name == "evilking")
             {
-                boss = new GameObject((int)x, (int)y, enemyEvilKingTextureRegion, 4, 3, "evilking", FIVE_HP * 5, FIVE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, THREE_RANGE, false, 2500, FIVE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 5;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyEvilKingTextureRegion, 4, 3, "evilking", FIVE_HP * 5, FIVE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, THREE_RANGE, false, 2500, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 5;
+                newEnemy.charging = true;
             }
             else if (name == "greendragon")
             {
-                boss = new GameObject((int)x, (int)y, enemyGreenDragonTextureRegion, 4, 3, "greendragon", FIVE_HP * 4, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 200, FIVE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 4;
-                boss.flying = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyGreenDragonTextureRegion, 4, 3, "greendragon", FIVE_HP * 4, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 200, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 4;
+                newEnemy.flying = true;
             }
             else if (name == "greenmonster")
             {
-                boss = new GameObject((int)x, (int)y, enemyGreenMonsterTextureRegion, 4, 3, "greenmonster", FIVE_HP * 5, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 125, TWO_SPEED);
-                boss.xp = 30;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyGreenMonsterTextureRegion, 4, 3, "greenmonster", FIVE_HP * 5, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 125, TWO_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.charging = true;
             }
             else if (name == "juniordemon")
             {
-                boss = new GameObject((int)x, (int)y, enemyJuniorDemonTextureRegion, 4, 3, "juniordemon", FOUR_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 15, FIVE_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyJuniorDemonTextureRegion, 4, 3, "juniordemon", FOUR_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 15, FIVE_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "kiddemon")
             {
-                boss = new GameObject((int)x, (int)y, enemyKidDemonTextureRegion, 4, 3, "kiddemon", ONE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 15, THREE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 3;
+                newEnemy = new GameObject((int)x, (int)y, enemyKidDemonTextureRegion, 4, 3, "kiddemon", ONE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 15, THREE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 3;
             }
             else if (name == "lion")
             {
-                boss = new GameObject((int)x, (int)y, enemyLionTextureRegion, 4, 3, "lion", TWO_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 5, FIVE_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyLionTextureRegion, 4, 3, "lion", TWO_HP, THREE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 5, FIVE_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "ogre")
             {
-                boss = new GameObject((int)x, (int)y, enemyOgreTextureRegion, 4, 3, "ogre", FOUR_HP * 3, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 20, FIVE_SPEED);
-                boss.xp = 30;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyOgreTextureRegion, 4, 3, "ogre", FOUR_HP * 3, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 20, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.charging = true;
             }
             else if (name == "orc")
             {
-                boss = new GameObject((int)x, (int)y, enemyOrcTextureRegion, 4, 3, "orc", THREE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 13, THREE_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyOrcTextureRegion, 4, 3, "orc", THREE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 13, THREE_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "purpledemon")
             {
-                boss = new GameObject((int)x, (int)y, enemyPurpleDemonTextureRegion, 4, 3, "purpledemon", FOUR_HP, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 25, THREE_SPEED);
-                boss.xp = 30;
-                boss.ExplodingCorpse = true;
-                boss.numberOfProjectiles = 8;
+                newEnemy = new GameObject((int)x, (int)y, enemyPurpleDemonTextureRegion, 4, 3, "purpledemon", FOUR_HP, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 25, THREE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.ExplodingCorpse = true;
+                newEnemy.numberOfProjectiles = 8;
             }
             else if (name == "rat")
             {
-                boss = new GameObject((int)x, (int)y, enemyRatTextureRegion, 4, 3, "rat", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 4, FOUR_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyRatTextureRegion, 4, 3, "rat", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 4, FOUR_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "skeleton")
             {
-                boss = new GameObject((int)x, (int)y, enemySkeletonTextureRegion, 4, 3, "skeleton", ONE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, FOUR_RANGE, false, 10, FIVE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 3;
+                newEnemy = new GameObject((int)x, (int)y, enemySkeletonTextureRegion, 4, 3, "skeleton", ONE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, FOUR_RANGE, false, 10, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 3;
             }
             else if (name == "succubus")
             {
-                boss = new GameObject((int)x, (int)y, enemySuccubusTextureRegion, 4, 3, "succubus", FIVE_HP, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 25, THREE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 3;
-                boss.flying = true;
+                newEnemy = new GameObject((int)x, (int)y, enemySuccubusTextureRegion, 4, 3, "succubus", FIVE_HP, FOUR_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, FOUR_RANGE, false, 25, THREE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 3;
+                newEnemy.flying = true;
             }
             else if (name == "thief")
             {
-                boss = new GameObject((int)x, (int)y, enemyThiefTextureRegion, 4, 3, "thief", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 8, FIVE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 2;
+                newEnemy = new GameObject((int)x, (int)y, enemyThiefTextureRegion, 4, 3, "thief", ONE_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 8, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 2;
             }
             else if (name == "trojan")
             {
-                boss = new GameObject((int)x, (int)y, enemyTrojanTextureRegion, 4, 3, "trojan", TWO_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 10, THREE_SPEED);
-                boss.xp = 30;
+                newEnemy = new GameObject((int)x, (int)y, enemyTrojanTextureRegion, 4, 3, "trojan", TWO_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 10, THREE_SPEED);
+                newEnemy.xp = 30;
             }
             else if (name == "troll")
             {
-                boss = new GameObject((int)x, (int)y, enemyTrollTextureRegion, 4, 3, "troll", TWO_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 12, FOUR_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 3;
+                newEnemy = new GameObject((int)x, (int)y, enemyTrollTextureRegion, 4, 3, "troll", TWO_HP, ONE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 12, FOUR_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 3;
             }
             else if (name == "viking")
             {
-                boss = new GameObject((int)x, (int)y, enemyVikingTextureRegion, 4, 3, "viking", FIVE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 11, FOUR_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 1;
-                boss.attackObjectSpeed = 400;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyVikingTextureRegion, 4, 3, "viking", FIVE_HP, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, THREE_RANGE, THREE_RANGE, false, 11, FOUR_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 1;
+                newEnemy.attackObjectSpeed = 400;
+                newEnemy.charging = true;
             }
             else if(name == "zombie")
             {
-                boss = new GameObject((int)x, (int)y, enemyZombieTextureRegion, 4, 3, "zombie", FIVE_HP * 2, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 14, TWO_SPEED);
-                boss.xp = 30;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyZombieTextureRegion, 4, 3, "zombie", FIVE_HP * 2, TWO_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, ONE_RANGE, ONE_RANGE, false, 14, TWO_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.charging = true;
             }
             else
             {
-                boss = new GameObject((int)x, (int)y, enemyMordredTextureRegion, 4, 3, "Mordred", FIVE_HP * 10, FIVE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, THREE_RANGE, false, 10000, FIVE_SPEED);
-                boss.xp = 30;
-                boss.numberOfProjectiles = 6;
-                boss.charging = true;
+                newEnemy = new GameObject((int)x, (int)y, enemyMordredTextureRegion, 4, 3, "Mordred", FIVE_HP * 10, FIVE_DAMAGE, ENEMY_MEDIUM_ATTACKSPEED, FOUR_RANGE, THREE_RANGE, false, 10000, FIVE_SPEED);
+                newEnemy.xp = 30;
+                newEnemy.numberOfProjectiles = 6;
+                newEnemy.charging = true;
             }
 
-            boss.marchingPoint = new Vector2(farthestX, farthestY);
-            boss.battlePiece = battlePiece;
-            boss.spawnTimer = spawnTimer;
+            newEnemy.marchingPoint = new Vector2(farthestX, farthestY);
+            newEnemy.battlePiece = battlePiece;
+            newEnemy.spawnTimer = spawnTimer;
             
-            // A mini boss has five times the current and starting hit points, so its health bar
+            // A mini newEnemy has five times the current and starting hit points, so its health bar
             // still starts full, and twice the damage. It is tinted red so the player can tell it
             // apart.
             if (miniBoss)
             {
-                boss.hitPoints *= 5;
-                boss.startHitPoints *= 5;
-                boss.damage *= 2;
-                boss.Color = new Color(1f, .5f, .5f);
+                newEnemy.hitPoints *= 5;
+                newEnemy.startHitPoints *= 5;
+                newEnemy.damage *= 2;
+                newEnemy.Color = new Color(1f, .5f, .5f);
             }
-            enemies.Add(boss);
+            enemies.Add(newEnemy);
         }
 
     }

@@ -780,20 +780,20 @@ namespace PathOfKingArthur
                monsterMenu.MaxCount = monsterMenu.GameObjects.Count;
                
 
-                int ii = 0;
-                int jj = 0;
+                int column = 0;
+                int row = 0;
                 Vector2 point = new Vector2(mapOffSetX+200, mapOffSetY+120);
                 foreach (ShopMenuItem smi in monsterMenu.GameObjects)
                 {
                     // Icons fill columns of four from top to bottom, 40 apart. Entry 5 lands at
                     // column 1, row 1, which is offset (40, 40). The 22 entries take 6 columns,
                     // and the last column holds 2.
-                    smi.animatedSprite.Position = point + new Vector2(ii * 40, jj*40);
-                    jj++;
-                    if (jj % 4 == 0)
+                    smi.animatedSprite.Position = point + new Vector2(column * 40, row*40);
+                    row++;
+                    if (row % 4 == 0)
                     {
-                        ii++;
-                        jj = 0;
+                        column++;
+                        row = 0;
                     }
                 }
             }

@@ -765,8 +765,8 @@ namespace PathOfKingArthur
                             enemyAttackObject.position = new Vector2(enemyAttackObject.position.X + ((enemyAttackObject.direction.X * enemyAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)), enemyAttackObject.position.Y + ((enemyAttackObject.direction.Y * enemyAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)));
                         }
                         // An enemy shot damages at most one target and checks allies before
-                        // heroes. missle skips the hero check after an ally is hit.
-                        bool missle = false;
+                        // heroes. allyHit skips the hero check after an ally is hit.
+                        bool allyHit = false;
                         foreach (GameObject playerArmy in playersArmy)
                         {
                             if (playerArmy.Alive)
@@ -777,12 +777,12 @@ namespace PathOfKingArthur
                                     
                                     deadEnemyAttackObjects.Add(enemyAttackObject);
                                     playerArmy.animatedSprite.CurrentFrameSequenceName = "DAMAGED";
-                                    missle = true;
+                                    allyHit = true;
                                     break;
                                 }
                             }
                         }
-                        if (!missle)
+                        if (!allyHit)
                         {
                             foreach (MainCharacter player in players)
                             {
@@ -812,7 +812,7 @@ namespace PathOfKingArthur
                         {
                             if (!playerArmy.fireImmune)
                             {
-                                Vector2 curPlayerArmyLocation = new Vector2((int)((playerArmy.animatedSprite.Position.X + ((float)playerArmy.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((playerArmy.animatedSprite.Position.Y + ((float)playerArmy.animatedSprite.CurrentHeight / 2)) / (float)40));
+                                Vector2 curPlayerArmyLocation = new Vector2((int)((playerArmy.animatedSprite.Position.X + ((float)playerArmy.animatedSprite.CurrentWidth / 2)) / 40), (int)((playerArmy.animatedSprite.Position.Y + ((float)playerArmy.animatedSprite.CurrentHeight / 2)) / 40));
                                 if (curPlayerArmyLocation.X == curFloodLocation.X && curPlayerArmyLocation.Y == curFloodLocation.Y)
                                 {
                                     playerArmy.hitPoints -= flood.damage;
@@ -824,7 +824,7 @@ namespace PathOfKingArthur
                             if (!enemy.fireImmune)
                             {
 
-                                Vector2 curEnemyLocation = new Vector2((int)((enemy.animatedSprite.Position.X + ((float)enemy.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((enemy.animatedSprite.Position.Y + ((float)enemy.animatedSprite.CurrentHeight / 2)) / (float)40));
+                                Vector2 curEnemyLocation = new Vector2((int)((enemy.animatedSprite.Position.X + ((float)enemy.animatedSprite.CurrentWidth / 2)) / 40), (int)((enemy.animatedSprite.Position.Y + ((float)enemy.animatedSprite.CurrentHeight / 2)) / 40));
                                 if (curEnemyLocation.X == curFloodLocation.X && curEnemyLocation.Y == curFloodLocation.Y)
                                 {
                                     enemy.hitPoints -= flood.damage;
@@ -835,7 +835,7 @@ namespace PathOfKingArthur
 
                         foreach (MainCharacter player in players)
                         {
-                            Vector2 curPlayerLocation = new Vector2((int)((player.animatedSprite.Position.X + ((float)player.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((player.animatedSprite.Position.Y + ((float)player.animatedSprite.CurrentHeight / 2)) / (float)40));
+                            Vector2 curPlayerLocation = new Vector2((int)((player.animatedSprite.Position.X + ((float)player.animatedSprite.CurrentWidth / 2)) / 40), (int)((player.animatedSprite.Position.Y + ((float)player.animatedSprite.CurrentHeight / 2)) / 40));
                             if (curPlayerLocation.X == curFloodLocation.X && curPlayerLocation.Y == curFloodLocation.Y)
                             {
                                 player.HitPoints -= flood.damage;
@@ -891,11 +891,11 @@ namespace PathOfKingArthur
                             if (spike.timerToLiveCurrent > 0f && spike.spikeReleased)
                             {
                                 spike.timerToLiveCurrent -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
-                                Vector2 curEnemyLocation = new Vector2((int)((spike.position.X + (spike.Width / 2f)) / 40), (int)((spike.position.Y + (spike.Height / 2f)) / 40));
+                                Vector2 curSpikeLocation = new Vector2((int)((spike.position.X + (spike.Width / 2f)) / 40), (int)((spike.position.Y + (spike.Height / 2f)) / 40));
                                 foreach (GameObject playerArmy in playersArmy)
                                 {
-                                    Vector2 curPlayerArmyLocation = new Vector2((int)((playerArmy.animatedSprite.Position.X + ((float)playerArmy.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((playerArmy.animatedSprite.Position.Y + ((float)playerArmy.animatedSprite.CurrentHeight / 2)) / (float)40));
-                                    if (curPlayerArmyLocation.X == curEnemyLocation.X && curPlayerArmyLocation.Y == curEnemyLocation.Y)
+                                    Vector2 curPlayerArmyLocation = new Vector2((int)((playerArmy.animatedSprite.Position.X + ((float)playerArmy.animatedSprite.CurrentWidth / 2)) / 40), (int)((playerArmy.animatedSprite.Position.Y + ((float)playerArmy.animatedSprite.CurrentHeight / 2)) / 40));
+                                    if (curPlayerArmyLocation.X == curSpikeLocation.X && curPlayerArmyLocation.Y == curSpikeLocation.Y)
                                     {
                                         playerArmy.hitPoints -= spike.damage;
 
@@ -905,8 +905,8 @@ namespace PathOfKingArthur
                                 {
                                     // This loop includes unspawned enemies, unlike the hero shot
                                     // collision.
-                                    Vector2 curEnemyed = new Vector2((int)((enemy.animatedSprite.Position.X + ((float)enemy.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((enemy.animatedSprite.Position.Y + ((float)enemy.animatedSprite.CurrentHeight / 2)) / (float)40));
-                                    if (curEnemyed.X == curEnemyLocation.X && curEnemyed.Y == curEnemyLocation.Y)
+                                    Vector2 curEnemyLocation = new Vector2((int)((enemy.animatedSprite.Position.X + ((float)enemy.animatedSprite.CurrentWidth / 2)) / 40), (int)((enemy.animatedSprite.Position.Y + ((float)enemy.animatedSprite.CurrentHeight / 2)) / 40));
+                                    if (curEnemyLocation.X == curSpikeLocation.X && curEnemyLocation.Y == curSpikeLocation.Y)
                                     {
                                         enemy.hitPoints -= spike.damage;
 
@@ -915,8 +915,8 @@ namespace PathOfKingArthur
 
                                 foreach (MainCharacter player in players)
                                 {
-                                    Vector2 curPlayerLocation = new Vector2((int)((player.animatedSprite.Position.X + ((float)player.animatedSprite.CurrentWidth / 2)) / (float)40), (int)((player.animatedSprite.Position.Y + ((float)player.animatedSprite.CurrentHeight / 2)) / (float)40));
-                                    if (curPlayerLocation.X == curEnemyLocation.X && curPlayerLocation.Y == curEnemyLocation.Y)
+                                    Vector2 curPlayerLocation = new Vector2((int)((player.animatedSprite.Position.X + ((float)player.animatedSprite.CurrentWidth / 2)) / 40), (int)((player.animatedSprite.Position.Y + ((float)player.animatedSprite.CurrentHeight / 2)) / 40));
+                                    if (curPlayerLocation.X == curSpikeLocation.X && curPlayerLocation.Y == curSpikeLocation.Y)
                                     {
                                         player.HitPoints -= spike.damage;
 
