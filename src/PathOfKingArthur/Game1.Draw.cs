@@ -446,7 +446,7 @@ namespace PathOfKingArthur
                 {
                     // The travel confirmation is layered over the map, so the map is drawn first.
                     DrawMapMenu(gameTime, font);
-                    DrawTravelConfiramtionMenu(gameTime, font);
+                    DrawTravelConfirmationMenu(gameTime, font);
                 }
                 else if (menuState == Menus.ChangeAllyOrderMenu)
                 {

@@ -160,7 +160,7 @@ namespace PathOfKingArthur
                         campaignMapHeight = 10;
                         mapTextureRegion = Content.Load<Texture2D>("Sprites/MenuObjects/bigmaparthur");
                         currentMapX = 9;
-                        currentMapY = 9; ;
+                        currentMapY = 9;
                     }
                     else if (selectedHero == "Young Arthur")
                     {

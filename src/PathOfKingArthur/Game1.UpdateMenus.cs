@@ -510,11 +510,11 @@ namespace PathOfKingArthur
             bool result = travelConfirmationMenu.GetInput(playerIndex, gameTime);
             if (result)
             {
-                ProcessTravelConMenuSelection();
+                ProcessTravelConfirmationMenuSelection();
             }
         }
 
-        private void ProcessTravelConMenuSelection()
+        private void ProcessTravelConfirmationMenuSelection()
         {
             foreach (MainCharacter player in players)
             {

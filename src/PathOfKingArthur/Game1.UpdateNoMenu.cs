@@ -219,23 +219,23 @@ namespace PathOfKingArthur
                     // Thresholds: x > 840 is the right edge, x < 40 the left, y < 40 the top and y
                     // > 480 the bottom. Leaving right puts the hero on the left of the next map
                     // and increases currentMapX. Leaving top increases currentMapY.
-                    if (players[d].animatedSprite.Position.X + players[d].animatedSprite.Center.X > (float)(840))
+                    if (players[d].animatedSprite.Position.X + players[d].animatedSprite.Center.X > 840)
                     {
 
                         initialPosition = "left";
                         currentMapX++;
                     }
-                    else if (players[d].animatedSprite.Position.X + players[d].animatedSprite.Center.X < (float)(40))
+                    else if (players[d].animatedSprite.Position.X + players[d].animatedSprite.Center.X < 40)
                     {
                         initialPosition = "right";
                         currentMapX--;
                     }
-                    else if (players[d].animatedSprite.Position.Y + players[d].animatedSprite.Center.Y < (float)(40))
+                    else if (players[d].animatedSprite.Position.Y + players[d].animatedSprite.Center.Y < 40)
                     {
                         initialPosition = "bottom";
                         currentMapY++;
                     }
-                    else if (players[d].animatedSprite.Position.Y + players[d].animatedSprite.Center.Y > (float)(480))
+                    else if (players[d].animatedSprite.Position.Y + players[d].animatedSprite.Center.Y > 480)
                     {
                         initialPosition = "top";
                         currentMapY--;

@@ -303,7 +303,7 @@ namespace PathOfKingArthur
         /// Returns false only on the frame B changes from released to pressed. Otherwise it returns
         /// true.
         /// </summary>
-        public bool BButtonWasPressed()
+        public bool BButtonNotNewlyPressed()
         {
             if (gamePadState.Buttons.B == ButtonState.Pressed) // check gamepad press
             {

@@ -197,7 +197,7 @@ namespace PathOfKingArthur
         /// Nothing is drawn when the map has no NPCs. Otherwise the prompt names the NPC at
         /// mapMenu.SelectedItem, which must be a valid index into NPCsInMap.
         /// </summary>
-        private void DrawTravelConfiramtionMenu(GameTime gameTime, SpriteFont font)
+        private void DrawTravelConfirmationMenu(GameTime gameTime, SpriteFont font)
         {
             if (NPCsInMap.Count > 0)
             {
