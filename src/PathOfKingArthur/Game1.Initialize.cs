@@ -15,19 +15,9 @@ namespace PathOfKingArthur
     /// </summary>
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        #region heroSpriteRegion
-
-        #endregion
         #region texture region
 
         #region USE THIS FOR PORTRAIT THINGS
-        #region needed arrays
-
-        #endregion
-        #region variables
-
-
-        #endregion
         #region function calls
         /// <summary>
         /// All assets are loaded here rather than in LoadContent so that every texture, sound and

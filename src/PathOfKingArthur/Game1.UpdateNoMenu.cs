@@ -78,7 +78,7 @@ namespace PathOfKingArthur
                     }
                 }
                 else
-                    players[d].attackTimer -= ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    players[d].attackTimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                 // Attack state clears only once the cooldown has expired.
                 if (players[d].attackTimer <= 0f && players[d].attacking)
                 {
@@ -163,7 +163,7 @@ namespace PathOfKingArthur
                     this.savedMoney = players[d].money;
                 }
                 else
-                    players[d].hpBar.Width = (int)((float)healthbarGreen.Width * (float)((float)players[d].HitPoints / (float)players[d].StartHitPoints));
+                    players[d].hpBar.Width = (int)(healthbarGreen.Width * ((float)players[d].HitPoints / players[d].StartHitPoints));
 
                 // The bubble flag is reset once per player and then set again by any villager
                 // within 50 px, so with several players the last player's result stands.
@@ -263,7 +263,7 @@ namespace PathOfKingArthur
                             // before then.
                             if (player.spawned == false)
                             {
-                                player.spawnTimer -= ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                player.spawnTimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                 if (player.spawnTimer <= 0f)
                                     player.spawned = true;
                                 else
@@ -287,7 +287,7 @@ namespace PathOfKingArthur
                                     player.AITimer = TIME_BETWEEN_AI;
                                 }
                                 else
-                                    player.AITimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                    player.AITimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                             }
                             else if (player.withinAttackDistance == false && !player.pathBlocked || player.findPath)
                             {
@@ -311,7 +311,7 @@ namespace PathOfKingArthur
                                     player.AITimer = TIME_BETWEEN_AI;
                                 }
                                 else
-                                    player.AITimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                    player.AITimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                             }
                             // Order of the attack cases: an attack when ready and in range, then
                             // clearing a finished attack, then plain movement when ready, and
@@ -388,7 +388,7 @@ namespace PathOfKingArthur
                             }
                             else
                             {
-                                player.attackTimer = player.attackTimer- ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                                player.attackTimer = player.attackTimer- (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                                 if (player.charging && player.Path != null && player.Path.Count > 1)
                                 {
                                     player.move(gameTime);
@@ -407,7 +407,7 @@ namespace PathOfKingArthur
                                 
                             }
                             else
-                            player.hpBar.Width = (int)((float)player.animatedSprite.CurrentWidth * (float)((float)player.hitPoints / (float)player.startHitPoints));
+                            player.hpBar.Width = (int)(player.animatedSprite.CurrentWidth * ((float)player.hitPoints / player.startHitPoints));
                         }
                     }
                     // Dead enemies are collected here and removed after every loop has run,
@@ -417,7 +417,7 @@ namespace PathOfKingArthur
                     {
                         if (enemy.spawned == false)
                         {
-                            enemy.spawnTimer -= ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                            enemy.spawnTimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                             if (enemy.spawnTimer <= 0f)
                                 enemy.spawned = true;
                             else
@@ -450,7 +450,7 @@ namespace PathOfKingArthur
                                 enemy.AITimer = TIME_BETWEEN_AI;
                             }
                             else
-                                enemy.AITimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                enemy.AITimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         }
                         else if (!enemy.flying)
                         {
@@ -476,7 +476,7 @@ namespace PathOfKingArthur
                                     enemy.AITimer = TIME_BETWEEN_AI;
                                 }
                                 else
-                                    enemy.AITimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                    enemy.AITimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
 
                             }
                         }
@@ -490,7 +490,7 @@ namespace PathOfKingArthur
                                 enemy.AITimer = TIME_BETWEEN_AI;
                             }
                             else
-                                enemy.AITimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                enemy.AITimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         }
                         // Enemies with attackDistance below 61 count as melee and hit directly
                         // through attackAlly. Longer ranges fire projectiles. Note that this tests
@@ -608,7 +608,7 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            enemy.attackTimer = enemy.attackTimer - ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                            enemy.attackTimer = enemy.attackTimer - (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                             if (enemy.charging && enemy.Path != null && enemy.Path.Count > 1)
                             {
                                 enemy.move(gameTime);
@@ -650,7 +650,7 @@ namespace PathOfKingArthur
                         {
                             // Enemy health bars scale with the sprite width, e.g. 40 px wide at
                             // 25/100 HP gives 10 px.
-                            enemy.hpBar.Width = (int)((float)enemy.animatedSprite.CurrentWidth * (float)((float)enemy.hitPoints / (float)enemy.startHitPoints));
+                            enemy.hpBar.Width = (int)(enemy.animatedSprite.CurrentWidth * ((float)enemy.hitPoints / enemy.startHitPoints));
                         }
                     }
 
@@ -669,14 +669,14 @@ namespace PathOfKingArthur
 
                             if (!attackObject.isHeal)
                             {
-                                attackObject.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                attackObject.timer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                                 // Non-heal objects move speed × dt / totalTime per frame, so speed
                                 // is the distance covered over the whole lifetime. Heal objects
                                 // stay in place and only count down.
-                                attackObject.position = new Vector2(attackObject.position.X + ((attackObject.direction.X * attackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000 / attackObject.totalTime)), attackObject.position.Y + ((attackObject.direction.Y * attackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f / attackObject.totalTime)));
+                                attackObject.position = new Vector2(attackObject.position.X + ((attackObject.direction.X * attackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000 / attackObject.totalTime)), attackObject.position.Y + ((attackObject.direction.Y * attackObject.speed) * (gameTime.ElapsedGameTime.Milliseconds / 1000f / attackObject.totalTime)));
                             }
                             else
-                                attackObject.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                attackObject.timer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
 
 
                         }
@@ -693,8 +693,8 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            playerAttackObject.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
-                            playerAttackObject.position = new Vector2(playerAttackObject.position.X + ((playerAttackObject.direction.X * playerAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)), playerAttackObject.position.Y + ((playerAttackObject.direction.Y * playerAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)));
+                            playerAttackObject.timer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                            playerAttackObject.position = new Vector2(playerAttackObject.position.X + ((playerAttackObject.direction.X * playerAttackObject.speed) * (gameTime.ElapsedGameTime.Milliseconds / 1000f)), playerAttackObject.position.Y + ((playerAttackObject.direction.Y * playerAttackObject.speed) * (gameTime.ElapsedGameTime.Milliseconds / 1000f)));
                         }
                         // Collision is checked even for a shot that expired this frame.
                         foreach (GameObject enemy in enemies)
@@ -761,8 +761,8 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            enemyAttackObject.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
-                            enemyAttackObject.position = new Vector2(enemyAttackObject.position.X + ((enemyAttackObject.direction.X * enemyAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)), enemyAttackObject.position.Y + ((enemyAttackObject.direction.Y * enemyAttackObject.speed) * ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f)));
+                            enemyAttackObject.timer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                            enemyAttackObject.position = new Vector2(enemyAttackObject.position.X + ((enemyAttackObject.direction.X * enemyAttackObject.speed) * (gameTime.ElapsedGameTime.Milliseconds / 1000f)), enemyAttackObject.position.Y + ((enemyAttackObject.direction.Y * enemyAttackObject.speed) * (gameTime.ElapsedGameTime.Milliseconds / 1000f)));
                         }
                         // An enemy shot damages at most one target and checks allies before
                         // heroes. allyHit skips the hero check after an ally is hit.
@@ -864,7 +864,7 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            tower.attackTimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                            tower.attackTimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         }
                     }
 
@@ -890,7 +890,7 @@ namespace PathOfKingArthur
                             //checkes for spikes released
                             if (spike.timerToLiveCurrent > 0f && spike.spikeReleased)
                             {
-                                spike.timerToLiveCurrent -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                spike.timerToLiveCurrent -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                                 Vector2 curSpikeLocation = new Vector2((int)((spike.position.X + (spike.Width / 2f)) / 40), (int)((spike.position.Y + (spike.Height / 2f)) / 40));
                                 foreach (GameObject playerArmy in playersArmy)
                                 {
@@ -929,7 +929,7 @@ namespace PathOfKingArthur
                                     spike.spikeReleased = false;
                                 }
                                 else
-                                    spike.attackTimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                                    spike.attackTimer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         }
                     }
 
@@ -942,7 +942,7 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            projectile.timer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                            projectile.timer -= gameTime.ElapsedGameTime.Milliseconds / 1000f;
                             // Projectile speed is applied per frame, not per second, so they move
                             // faster at higher frame rates.
                             projectile.AnimatedSprite.Position = new Vector2(projectile.AnimatedSprite.Position.X + ((projectile.Direction.X * projectile.Speed)), projectile.AnimatedSprite.Position.Y + (projectile.Direction.Y * projectile.Speed));
@@ -996,14 +996,14 @@ namespace PathOfKingArthur
                         bool wallHit = false;
                         // Dividing by the frame time spins faster on shorter frames. A frame of 0
                         // ms (Milliseconds below 1) adds infinity.
-                        sharpDisk.Rotation += .15f/ ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                        sharpDisk.Rotation += .15f/ (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                         //move saw
                         Vector2 sawDestination = new Vector2(sharpDisk.Position.X + sharpDisk.Width / 2f + sharpDisk.Direction.X * sharpDisk.Speed, sharpDisk.Position.Y + sharpDisk.Height / 2f + sharpDisk.Direction.Y * sharpDisk.Speed);
                         // The saw looks one step ahead from its centre. Leaving the map bounds
                         // reverses it at once and skips damage for that frame.
                         if (!(sawDestination.X > 0f && sawDestination.Y > 0f && sawDestination.X < MAP_WIDTH && sawDestination.Y < MAP_HEIGHT))
                         {
-                            sharpDisk.Direction = new Vector2(sharpDisk.Direction.X * (float)-1, sharpDisk.Direction.Y * (float)-1);
+                            sharpDisk.Direction = new Vector2(sharpDisk.Direction.X * -1, sharpDisk.Direction.Y * -1);
                             continue;
                         }
                         int sawDestXIndex = (int)sawDestination.X / 40;
@@ -1018,7 +1018,7 @@ namespace PathOfKingArthur
                             sharpDisk.Position = new Vector2(sharpDisk.Position.X + sharpDisk.Direction.X * sharpDisk.Speed, sharpDisk.Position.Y + sharpDisk.Direction.Y * sharpDisk.Speed);
                         else
                         {
-                            sharpDisk.Direction = new Vector2(sharpDisk.Direction.X * (float)-1, sharpDisk.Direction.Y * (float)-1);
+                            sharpDisk.Direction = new Vector2(sharpDisk.Direction.X * -1, sharpDisk.Direction.Y * -1);
                             if (!thisTickSawSound)
                             {
                                 thisTickSawSound = true;
@@ -1185,7 +1185,7 @@ namespace PathOfKingArthur
                         }
                         else
                         {
-                            events[i].Time = events[i].Time - (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                            events[i].Time = events[i].Time - gameTime.ElapsedGameTime.Milliseconds / 1000f;
                         }
                     }
 
@@ -1237,17 +1237,17 @@ namespace PathOfKingArthur
                         onceEveryTenthSecondClock = 0f;
                         checkOutputForTroops();
                     }
-                    gameClock += ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    gameClock += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     // newSongCounter uses TotalSeconds, unlike the other clocks which use whole
                     // milliseconds, so it keeps the fraction of a millisecond.
                     newSongCounter += (float)gameTime.ElapsedGameTime.TotalSeconds;
-                    onceEveryTenthSecondClock += ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                    onceEveryTenthSecondClock += (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     // Spawn timers stop counting at 0 but can drop a little below it on the last
                     // frame.
                     if (alliedSpawnTimer > 0f)
-                        alliedSpawnTimer -= ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                        alliedSpawnTimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
                     if (enemySpawnTimer > 0f)
-                        enemySpawnTimer -= ((float)gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                        enemySpawnTimer -= (gameTime.ElapsedGameTime.Milliseconds / 1000f);
         }
     }
 }
